@@ -1,0 +1,6 @@
+using UnityEngine;
+using VoxelBusters.NativePlugins;
+
+public class IAPSubControllerScript : MonoBehaviour
+{
+}

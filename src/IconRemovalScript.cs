@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class IconRemovalScript : MonoBehaviour
+{    
+    public static bool hideIcons = false;
+    private static bool initDone= false;
+
+    public GameObject FeedbackButton;
+
+    private static List<GameObject> objectsToHide = new List<GameObject>();
+    private static List<GameObject> objectsReplacements = new List<GameObject>();
+
+    static Sprite removedByEpic;
+
+    public bool editorHide = true;
+    
+    // Start is called before the first frame update
+    void Start()
+    {       
+        if (Application.isEditor) {
+            PlayerPrefs.SetInt("HIDE_ICONS", editorHide ? 1 : 0);
+            Debug.Log("Hide Icons Editor: " + editorHide);
+        }
+
+        FixIcons();
+
+        FeedbackButton.SetActive(!hideIcons);
+    }
+
+    public static void FixIcons() {
+        objectsToHide.AddRange(GameObject.FindGameObjectsWithTag("Icons_Hide"));
+        objectsReplacements.AddRange(GameObject.FindGameObjectsWithTag("Icons_Replacement"));
+
+        hideIcons = PlayerPrefs.GetInt("HIDE_ICONS", 0) == 1;
+
+        int l = PlayerPrefs.GetInt("RATE_LAUNCHES", 0);
+        int il = PlayerPrefs.GetInt("ICONS_LAUNCHES", -1);
+        Debug.Log("Launches: " + l + "   IL: " + il);
+        if (il > 0 && l > il) {
+            hideIcons = false;
+        }
+
+
+        Debug.Log("Hide Icons: " + hideIcons);
+
+        init();
+        foreach (GameObject go in objectsToHide) {
+            go.SetActive(!hideIcons);
+        }
+        foreach (GameObject go in objectsReplacements) {
+            go.SetActive(hideIcons);
+        }
+
+        if (hideIcons) {
+            GameObject[] objects = GameObject.FindGameObjectsWithTag("Icons_Remove");
+            foreach (GameObject go in objects) {
+                go.GetComponent<Image>().sprite = removedByEpic;
+            }
+        }
+    }
+
+    private static void init() {
+        if (initDone) return;
+
+        removedByEpic = Resources.Load<Sprite>("Images/Shared/unknown");
+
+        initDone = true;
+    }
+
+    internal static Sprite GetRemovedIcon() {
+        if (!initDone) init();
+        return removedByEpic;
+    }
+}

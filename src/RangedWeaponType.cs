@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A named group of ranged weapons as read from JSON.
+/// </summary>
+[System.Serializable]
+public class RangedWeaponType {
+	public string name;
+	public List<RangedWeapon> weapons;
+}
