@@ -193,8 +193,8 @@ public class MapChestScript : MonoBehaviour, ImageCacheRequester
             chests.Add(newChest);
             // Coordinates are on a 0..2048 scale centred on the content, e.g. lng 1500 gives local
             // x 476.
-            float xBased = coord.lng - 1024;
-            float yBased = coord.lat - 1024;
+            float xBased = (float)coord.lng - 1024;
+            float yBased = (float)coord.lat - 1024;
             newChest.transform.SetParent(content.transform, false);
             newChest.transform.localPosition = new Vector2(xBased, yBased);
             
@@ -206,8 +206,8 @@ public class MapChestScript : MonoBehaviour, ImageCacheRequester
             GameObject newVendingMachine = Instantiate(chestPrefab);
             newVendingMachine.GetComponent<MapChestPrefabScript>().init(coord, "vending");
             vending.Add(newVendingMachine);
-            float xBased = coord.lng - 1024;
-            float yBased = coord.lat - 1024;
+            float xBased = (float)coord.lng - 1024;
+            float yBased = (float)coord.lat - 1024;
             newVendingMachine.transform.SetParent(content.transform, false);
             newVendingMachine.transform.localPosition = new Vector2(xBased, yBased);
         }
@@ -218,8 +218,8 @@ public class MapChestScript : MonoBehaviour, ImageCacheRequester
             GameObject newCart = Instantiate(chestPrefab);
             newCart.GetComponent<MapChestPrefabScript>().init(coord, "shoppingcart");
             carts.Add(newCart);
-            float xBased = coord.lng - 1024;
-            float yBased = coord.lat - 1024;
+            float xBased = (float)coord.lng - 1024;
+            float yBased = (float)coord.lat - 1024;
             newCart.transform.SetParent(content.transform, false);
             newCart.transform.localPosition = new Vector2(xBased, yBased);
         }
@@ -230,8 +230,8 @@ public class MapChestScript : MonoBehaviour, ImageCacheRequester
             GameObject newAmmo = Instantiate(chestPrefab);
             newAmmo.GetComponent<MapChestPrefabScript>().init(coord, "ammobox");
             ammo.Add(newAmmo);
-            float xBased = coord.lng - 1024;
-            float yBased = coord.lat - 1024;
+            float xBased = (float)coord.lng - 1024;
+            float yBased = (float)coord.lat - 1024;
             newAmmo.transform.SetParent(content.transform, false);
             newAmmo.transform.localPosition = new Vector2(xBased, yBased);
         }

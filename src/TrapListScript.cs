@@ -136,11 +136,3 @@ public class TrapListScript : MonoBehaviour
     }
 }
 
-[Serializable]
-public class TrapInformation
-{
-    public string title;
-    public string dmg;
-    public string desc;
-    public string img;
-}

@@ -275,28 +275,3 @@ public class WeaponListScript : MonoBehaviour, AutoCompleteInterface
     }
 }
 
-[Serializable]
-public class RangedWeaponHolder {
-    public List<RangedWeaponType> assaultRifles;
-    public List<RangedWeaponType> shotguns;
-    public List<RangedWeaponType> pistols;
-    public List<RangedWeaponType> snipers;
-    public List<RangedWeaponType> explosives;
-}
-
-[Serializable]
-public class RangedWeaponType {
-    public string name;
-    public List<RangedWeapon> weapons;
-}
-
-[Serializable]
-public class RangedWeapon {
-    public string name;
-    public string damage;
-    public string accuracy;
-    public string magsize;
-    public string reload;
-    public string rarity;
-    public List<string> notes;
-}

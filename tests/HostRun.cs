@@ -1,0 +1,71 @@
+// Runs the host program as a user would: a fresh data folder, the web stand-in on a free local
+// port, and the commands typed one a line; returns what the program printed.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+public sealed class HostRun : IDisposable
+{
+    public string DataDir { get; } = Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
+    public string WebDir { get; } = Path.Combine(Path.GetTempPath(), "web-test-" + Guid.NewGuid().ToString("N"));
+    public string Output { get; private set; }
+    public string Errors { get; private set; }
+    readonly int port;
+
+    public HostRun()
+    {
+        Directory.CreateDirectory(DataDir);
+        Directory.CreateDirectory(WebDir);
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        new Thread(() => WebStandIn.Main(new[] { WebDir, port.ToString() })) { IsBackground = true }.Start();
+        Thread.Sleep(200);
+    }
+
+    /// <summary>Puts a file where the web stand-in serves it: host/path.</summary>
+    public void Serve(string hostAndPath, string content)
+    {
+        var f = Path.Combine(WebDir, hostAndPath);
+        Directory.CreateDirectory(Path.GetDirectoryName(f));
+        File.WriteAllText(f, content);
+    }
+
+    public void ServeFile(string hostAndPath, byte[] content)
+    {
+        var f = Path.Combine(WebDir, hostAndPath);
+        Directory.CreateDirectory(Path.GetDirectoryName(f));
+        File.WriteAllBytes(f, content);
+    }
+
+    /// <summary>Starts the program, types the commands, and returns its standard output.</summary>
+    public string Run(params string[] commands)
+    {
+        var psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+        };
+        psi.Environment["APP_DATA_DIR"] = DataDir;
+        psi.Environment["APP_WEB_BASE"] = "http://127.0.0.1:" + port;
+        using var p = Process.Start(psi);
+        var err = p.StandardError.ReadToEndAsync();
+        foreach (var c in commands) p.StandardInput.WriteLine(c);
+        p.StandardInput.WriteLine("quit");
+        Output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit(60000);
+        Errors = err.Result;
+        return Output;
+    }
+
+    public void Dispose()
+    {
+        try { Directory.Delete(DataDir, true); Directory.Delete(WebDir, true); } catch (IOException) { }
+    }
+}
