@@ -60,9 +60,9 @@ public static class Build
     }
 
     /// <summary>A screen: a script on a panel that its own tween shows and hides.</summary>
-    public static T Screen<T>(string name, Transform parent, bool shown = false) where T : Component
+    public static T Screen<T>(string name, Transform parent, bool shown = false, bool share = true) where T : Component
     {
-        var c = Script<T>(name, parent);
+        var c = Script<T>(name, parent, share);
         Panel(c.gameObject, shown);
         return c;
     }
@@ -78,6 +78,100 @@ public static class Build
         });
 
     public static T Shared<T>() where T : Component => (T)shared[typeof(T)];
+
+    /// <summary>A listener the scene file holds: the event calls target.method, with arg if given.</summary>
+    public static void Listen(UnityEngine.Events.UnityEventBase e, UnityEngine.Object target, string method, object arg = null) => e.AddPersistentListener(target, method, arg);
+
+    public static Dropdown Options(Dropdown d, params string[] options)
+    {
+        d.options = options.Select(o => new Dropdown.OptionData(o)).ToList();
+        return d;
+    }
+
+    /// <summary>n boxes, each with an Image child of every given name (e.g. "Fill", "Frame").</summary>
+    public static GameObject[] Boxes(Transform parent, string name, int n, params string[] children) =>
+        Enumerable.Range(0, n).Select(i =>
+        {
+            var box = Go(name + i, parent);
+            foreach (var c in children) Add<Image>(c, box.transform);
+            return box;
+        }).ToArray();
+
+    /// <summary>A stat row: name, value 1, difference, value 2 and name again as children 0 to 4.</summary>
+    public static GameObject StatRow(string name, Transform parent)
+    {
+        var row = Go(name, parent);
+        foreach (var c in new[] { "Name", "Value1", "Diff", "Value2", "Name2" }) Label(c, row.transform);
+        return row;
+    }
+
+    /// <summary>Sets every GameObject field of c that is still a bare child to a stat row.</summary>
+    public static void StatRows(Component c, string prefix)
+    {
+        foreach (var f in c.GetType().GetFields().Where(f => f.Name.StartsWith(prefix) && f.FieldType == typeof(GameObject)))
+        {
+            UnityEngine.Object.DestroyImmediate((GameObject)f.GetValue(c));
+            f.SetValue(c, StatRow(f.Name, c.transform));
+        }
+    }
+
+    /// <summary>Ingredient slots: quantity text and icon as children 0 and 1 (and a name as 2 when named).</summary>
+    public static GameObject[] Ingredients(Transform parent, string name, int n, bool holder)
+    {
+        var group = Go(name, parent);
+        return Enumerable.Range(0, n).Select(i =>
+        {
+            var slot = Go("Slot" + i, group.transform);
+            Label("Quantity", slot.transform);
+            if (holder) { Add<Image>("Icon", Go("Holder", slot.transform).transform); Label("Name", slot.transform); }
+            else Add<Image>("Icon", slot.transform);
+            return slot;
+        }).ToArray();
+    }
+
+    /// <summary>A row template that the code clones: name and value texts as children 0 and 1.</summary>
+    public static RectTransform Size(Component c, float w, float h)
+    {
+        var r = (RectTransform)c.transform;
+        r.sizeDelta = new Vector2(w, h);
+        return r;
+    }
+
+    /// <summary>Moves an object under a new child of its parent, for code that reaches a parent or grandparent.</summary>
+    public static T Nest<T>(T c, params string[] holders) where T : Component
+    {
+        var parent = c.transform.parent;
+        foreach (var h in holders) parent = Go(h, parent).transform;
+        c.transform.SetParent(parent, false);
+        return c;
+    }
+
+    public static GameObject Nest(GameObject g, params string[] holders) => Nest(g.transform, holders).gameObject;
+
+    public static GameObject Template(string name, params string[] labels) => Runtime.Template(() =>
+    {
+        var g = Go(name);
+        foreach (var l in labels) Label(l, g.transform);
+        return g;
+    });
+
+    /// <summary>Six rarity boxes, each an Image with its count text; the boxes are returned by rarity.</summary>
+    public static TextMeshProUGUI[] RarityStats(Transform row, Image[][] byRarity = null)
+    {
+        return Enumerable.Range(0, 6).Select(r =>
+        {
+            var box = Add<Image>("Box" + r, row);
+            if (byRarity != null) byRarity[r] = byRarity[r].Append(box).ToArray();
+            return Label("Count", box.transform);
+        }).ToArray();
+    }
+
+    public static GameObject PairRow(string name, Transform parent, int texts = 2)
+    {
+        var row = Go(name, parent);
+        for (int i = 0; i < texts; i++) Label("Text" + i, row.transform);
+        return row;
+    }
 
     public static void WireAll()
     {

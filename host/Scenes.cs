@@ -1,8 +1,13 @@
 // The scenes the app registers: Loading, which shows the load progress, and Main, which holds
-// every screen, built as the scene files would hold them.
+// every screen, built as the scene and prefab files would hold them.
+using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
+using WhiteCat.Tween;
+using static Build;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
@@ -12,17 +17,31 @@ public static class Scenes
 
     static void Loading()
     {
-        Build.Reset();
-        var canvas = Build.Go("Canvas");
-        Build.Script<LoadingScript>("Loading", canvas.transform);
-        Build.WireAll();
+        Reset();
+        var canvas = Go("Canvas");
+        Script<LoadingScript>("Loading", canvas.transform);
+        WireAll();
     }
 
     static void MainScene()
     {
-        Build.Reset();
-        var canvas = Build.Go("Canvas");
-        Build.Screen<SettingsScript>("Settings", canvas.transform);
-        Build.WireAll();
+        Reset();
+        var canvas = Go("Canvas").AddComponent<Canvas>();
+        var c = canvas.transform;
+        // DataControlScript comes first, so its Start, which hands the data to every screen, runs first.
+        var data = Script<DataControlScript>("Data", c);
+        data.gameObject.AddComponent<MigrationScript>();
+        var credits = Go("Credits", c);
+        credits.AddComponent<VerticalLayoutGroup>();
+        data.creditsText = Label("Names", credits.transform);
+        Shell(c, canvas);
+        PvEReference(c);
+        CollectionBook(c);
+        PvEOnline(c);
+        PvP(c);
+        ShopAndCosmetics(c);
+        BattlePassAndMap(c);
+        Services(c);
+        WireAll();
     }
 }

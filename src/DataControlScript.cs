@@ -137,6 +137,7 @@ public class DataControlScript : MonoBehaviour
         updatePvPItems();
         updateMapGuides();
         updateTraps();
+        updateCosmetics();
 
         initWeaponsToEventHolder(eventSourceDic);
 
@@ -223,6 +224,7 @@ public class DataControlScript : MonoBehaviour
             case "mapguides": updateMapGuides(); break;
             case "traps": updateTraps(); break;
             case "monsters": updateMonsters(); break;
+            case "cosmetics": updateCosmetics(); break;
             case "heroes":
             case "ranged_weapons":
             case "melee_weapons":

@@ -51,6 +51,7 @@ public class UpdateHandler : MonoBehaviour
 
     public void CheckForUpdates(){
         StartCoroutine(getMasterDescriptor());
+        StartCoroutine(geCosmeticsVersion());
     }
 
     /// <summary>
