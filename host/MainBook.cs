@@ -30,7 +30,7 @@ public static partial class Scenes
         Options(myTraps.typeDD, "All", "Wall", "Ceiling", "Floor");
         Handlers(myTraps, "typeDD", "typeChanged");
 
-        var book = Prefab<WeaponBookScript>("WeaponMarks", w => Handlers(w, "ownedToggle", "ownedChanged", "bookedToggle", "bookedChanged")).gameObject;
+        var book = Prefab<WeaponBookScript>("WeaponMarks", w => Handlers(w, "ownedToggle", "ownedChanged", "bookedToggle", "bookChanged")).gameObject;
         var group = Prefab<WeaponGroupScript>("WeaponGroup", g => g.weaponBookPrefab = book).gameObject;
         var myWeapons = Screen<MyWeaponsListScript>("MyWeapons", c);
         Wire(myWeapons);

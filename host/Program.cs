@@ -53,6 +53,14 @@ public static class Program
             case "wait":
                 Runtime.Run(float.Parse(rest, CultureInfo.InvariantCulture));
                 return;
+            case "pinch":
+                // Two fingers move apart (or together, when negative) by that many pixels over one frame.
+                float d = float.Parse(rest, CultureInfo.InvariantCulture) / 2;
+                UnityEngine.Input.Touches = new[] { new Touch { position = new Vector2(500 - d, 900), deltaPosition = new Vector2(-d, 0) }, new Touch { position = new Vector2(600 + d, 900), deltaPosition = new Vector2(d, 0) } };
+                Runtime.Frame(1f / 30f);
+                UnityEngine.Input.Touches = new Touch[0];
+                Runtime.Run(0.1f);
+                return;
             case "alert":
                 if (!NPBinding.UI.Answer(rest)) Console.WriteLine("! no open alert with a button " + rest);
                 Runtime.Run(0.1f);
@@ -66,7 +74,7 @@ public static class Program
                 Runtime.Run(0.1f);
                 return;
             default:
-                Console.WriteLine("! commands: call, set, show, wait, alert, quit");
+                Console.WriteLine("! commands: call, set, show, wait, alert, pinch, quit");
                 return;
         }
     }
@@ -109,8 +117,11 @@ public static class Program
     static void Set(string rest)
     {
         var (target, member, arg) = Split(rest);
+        int index = -1;
+        if (member.EndsWith("]")) { index = int.Parse(member.Substring(member.IndexOf('[') + 1).TrimEnd(']')); member = member.Substring(0, member.IndexOf('[')); }
         var f = target.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new Exception("no field " + member);
         var value = f.GetValue(target);
+        if (index >= 0) value = ((System.Collections.IList)value)[index];
         var go = value is GameObject g ? g : ((Component)value).gameObject;
         arg = arg ?? string.Empty;
         var toggle = go.GetComponent<Toggle>();
@@ -135,7 +146,9 @@ public class View
         {
             switch (c)
             {
-                case TMP_Text t: parts.Add("\"" + t.text + "\""); break;
+                case TMP_Text t: parts.Add("\"" + (t.maxVisibleCharacters < t.text.Length ? t.text.Substring(0, t.maxVisibleCharacters) : t.text) + "\""); break;
+                case RectTransform r when r.anchorMin != new Vector2(0, 0) || r.anchorMax != new Vector2(1, 1): parts.Add("anchors:" + r.anchorMin + "-" + r.anchorMax); break;
+                case Canvas cv when cv.scaleFactor != 1: parts.Add("scale:" + cv.scaleFactor); break;
                 case Text t: parts.Add("\"" + t.text + "\""); break;
                 case Toggle t: parts.Add(t.isOn ? "[x]" : "[ ]"); break;
                 case Dropdown d: parts.Add("<" + string.Join("|", d.options.Select((o, i) => i == d.value ? "*" + o.text + "*" : o.text)) + ">"); break;
@@ -178,7 +191,7 @@ public class View
         var lines = new List<string>();
         foreach (var p in now)
             if (!last.TryGetValue(p.Key, out var old)) { if (p.Value.Length > 0) lines.Add("+ " + p.Key + " " + p.Value); }
-            else if (old != p.Value) lines.Add("~ " + p.Key + " " + p.Value);
+            else if (old != p.Value) lines.Add(("~ " + p.Key + " " + p.Value).TrimEnd());
         int removed = last.Keys.Count(k => !now.ContainsKey(k));
         foreach (var l in lines.Take(300)) Console.WriteLine(l);
         if (lines.Count > 300) Console.WriteLine("  (" + (lines.Count - 300) + " more changes)");

@@ -137,8 +137,8 @@ public class MigrationScript : MonoBehaviour
     private void migration2()
     {
         //Semi-Auto Handgun Rename
-        string oldKO = "WEAPON_Semi-Auto Handgun_BOOKED";
-        string oldDO = "WEAPON_Semi-Auto Pistol_BOOKED";
+        string oldKO = "WEAPON_Semi-Auto Handgun_OWNED";
+        string oldDO = "WEAPON_Semi-Auto Pistol_OWNED";
         string oldK = "WEAPON_Semi-Auto Handgun_BOOKED";
         string oldD = "WEAPON_Semi-Auto Pistol_BOOKED";
         PlayerPrefs.SetInt(oldKO, PlayerPrefs.GetInt(oldDO, 0));

@@ -12,8 +12,9 @@ public class iPhoneXScript : MonoBehaviour {
     private Rect lastSafeArea = new Rect(0, 0, 0, 0);
     public RectTransform panel; // Reference to the RectTranform font the top UI element
 
-    // Use this for initialization
+    // Only an iPhone whose safe area is smaller than the screen (a notch) needs the fit.
     private void Start() {
+        isIPhoneX = Application.platform == RuntimePlatform.IPhonePlayer && Screen.safeArea != new Rect(0, 0, Screen.width, Screen.height);
     }
 
     // Update is called once per frame

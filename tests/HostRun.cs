@@ -1,6 +1,7 @@
 // Runs the host program as a user would: a fresh data folder, the web stand-in on a free local
 // port, and the commands typed one a line; returns what the program printed.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -13,12 +14,16 @@ public sealed class HostRun : IDisposable
     public string WebDir { get; } = Path.Combine(Path.GetTempPath(), "web-test-" + Guid.NewGuid().ToString("N"));
     public string Output { get; private set; }
     public string Errors { get; private set; }
+    /// <summary>Settings (environment variables) for the program, such as APP_PLATFORM.</summary>
+    public Dictionary<string, string> Env { get; } = new Dictionary<string, string>();
     readonly int port;
 
     public HostRun()
     {
         Directory.CreateDirectory(DataDir);
         Directory.CreateDirectory(WebDir);
+        foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "www"), "*", SearchOption.AllDirectories))
+            ServeFile(Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "www"), f), File.ReadAllBytes(f));
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
         port = ((IPEndPoint)l.LocalEndpoint).Port;
@@ -42,6 +47,11 @@ public sealed class HostRun : IDisposable
         File.WriteAllBytes(f, content);
     }
 
+    /// <summary>PlayerPrefs as an earlier run (or an older app version) left them.</summary>
+    public void Prefs(string json) => File.WriteAllText(Path.Combine(DataDir, "playerprefs.json"), json);
+
+    public string Pref(string key) => Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "playerprefs.json")))[key]?.ToString();
+
     /// <summary>Starts the program, types the commands, and returns its standard output.</summary>
     public string Run(params string[] commands)
     {
@@ -54,6 +64,7 @@ public sealed class HostRun : IDisposable
         };
         psi.Environment["APP_DATA_DIR"] = DataDir;
         psi.Environment["APP_WEB_BASE"] = "http://127.0.0.1:" + port;
+        foreach (var e in Env) psi.Environment[e.Key] = e.Value;
         using var p = Process.Start(psi);
         var err = p.StandardError.ReadToEndAsync();
         foreach (var c in commands) p.StandardInput.WriteLine(c);

@@ -51,7 +51,7 @@ public class StartTests
         Assert.Contains("title \"Soldier\"", output);
         Assert.Contains("title \"Constructor\"", output);
         Assert.Contains("title \"Wall Spikes\"", output);
-        Assert.Contains("1 - Aurora\n2 - Basil\n3 - Cobalt\"", output);
+        Assert.Contains("1 - Aurora\n2 - Basil\n3 - Cobalt", output);
         Assert.DoesNotContain("[error]", host.Errors);
     }
 

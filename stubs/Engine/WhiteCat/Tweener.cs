@@ -1,11 +1,12 @@
 // Stand-in for WhiteCat.Tween's Tweener. In this app a panel's tween opens it when closed and
 // closes it when open, so enabling it flips the panel between shown and hidden (and its
-// CanvasGroup's alpha between 1 and 0), then it disables itself as a finished tween does.
+// CanvasGroup's alpha between 1 and 0), and on the next frame it disables itself as a finished
+// tween does; enabling it again while it still plays changes nothing.
 using UnityEngine;
 
 namespace WhiteCat.Tween
 {
-    public class Tweener : Behaviour
+    public class Tweener : MonoBehaviour
     {
         public bool shown;
 
@@ -16,7 +17,8 @@ namespace WhiteCat.Tween
             shown = !shown;
             var group = GetComponent<CanvasGroup>();
             if (group != null) group.alpha = shown ? 1f : 0f;
-            enabled = false;
         }
+
+        void Update() => enabled = false;
     }
 }
