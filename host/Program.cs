@@ -61,6 +61,13 @@ public static class Program
                 UnityEngine.Input.Touches = new Touch[0];
                 Runtime.Run(0.1f);
                 return;
+            case "close":
+                // The panel's back button plays its tween, which closes it.
+                var panel = Target(rest).transform;
+                while (panel.GetComponent<WhiteCat.Tween.Tweener>() == null) panel = panel.parent;
+                panel.GetComponent<WhiteCat.Tween.Tweener>().enabled = true;
+                Runtime.Run(0.1f);
+                return;
             case "alert":
                 if (!NPBinding.UI.Answer(rest)) Console.WriteLine("! no open alert with a button " + rest);
                 Runtime.Run(0.1f);
@@ -74,7 +81,7 @@ public static class Program
                 Runtime.Run(0.1f);
                 return;
             default:
-                Console.WriteLine("! commands: call, set, show, wait, alert, pinch, quit");
+                Console.WriteLine("! commands: call, set, show, wait, alert, close, pinch, quit");
                 return;
         }
     }
@@ -146,13 +153,19 @@ public class View
         {
             switch (c)
             {
-                case TMP_Text t: parts.Add("\"" + (t.maxVisibleCharacters < t.text.Length ? t.text.Substring(0, t.maxVisibleCharacters) : t.text) + "\""); break;
+                case TMP_Text t:
+                    parts.Add("\"" + (t.maxVisibleCharacters < t.text.Length ? t.text.Substring(0, t.maxVisibleCharacters) : t.text) + "\"");
+                    if (t.color != Color.white) parts.Add("color:" + t.color);
+                    break;
                 case RectTransform r when r.anchorMin != new Vector2(0, 0) || r.anchorMax != new Vector2(1, 1): parts.Add("anchors:" + r.anchorMin + "-" + r.anchorMax); break;
                 case Canvas cv when cv.scaleFactor != 1: parts.Add("scale:" + cv.scaleFactor); break;
                 case Text t: parts.Add("\"" + t.text + "\""); break;
                 case Toggle t: parts.Add(t.isOn ? "[x]" : "[ ]"); break;
                 case Dropdown d: parts.Add("<" + string.Join("|", d.options.Select((o, i) => i == d.value ? "*" + o.text + "*" : o.text)) + ">"); break;
-                case Image i when i.sprite != null: parts.Add("img:" + i.sprite.name); break;
+                case Image i:
+                    if (i.sprite != null) parts.Add("img:" + i.sprite.name);
+                    if (i.color != Color.white) parts.Add("color:" + i.color);
+                    break;
                 case WhiteCat.Tween.Tweener w: parts.Add(w.shown ? "[shown]" : "[hidden]"); break;
             }
         }

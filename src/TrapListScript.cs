@@ -128,9 +128,12 @@ public class TrapListScript : MonoBehaviour
         this.traps = traps;
         if(loaded)
         {
-            // The wall, ceiling and floor lists are not emptied here, so they keep references to
-            // the destroyed cards alongside any cards built later.
+            // The wall, ceiling and floor lists are emptied with the cards, so a later filter
+            // works on the rebuilt cards only.
             clearContent();
+            wallTraps.Clear();
+            ceilingTraps.Clear();
+            floorTraps.Clear();
             loaded = false;
         }
     }

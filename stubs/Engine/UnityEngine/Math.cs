@@ -55,6 +55,10 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1);
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
+        public static bool operator ==(Color a, Color b) => a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
+        public static bool operator !=(Color a, Color b) => !(a == b);
+        public override bool Equals(object o) => o is Color c && c == this;
+        public override int GetHashCode() => (r, g, b, a).GetHashCode();
         public override string ToString() => "#" + ColorUtility.ToHtmlStringRGBA(this);
     }
 

@@ -71,6 +71,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (activeSelfFlag == value) return;
             bool was = activeInHierarchy;
             activeSelfFlag = value;
@@ -176,6 +177,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
         public void StopAllCoroutines() => Runtime.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class YieldInstruction { }
