@@ -8,10 +8,10 @@ using static Build;
 public static partial class Scenes
 {
     /// <summary>A card with one row per slot, each row holding a name and the owned and booked toggles.</summary>
-    static (TextMeshProUGUI[] names, Toggle[] owned, Toggle[] booked) MarkRows(Transform card, int n)
+    static (TextMeshProUGUI[] names, Toggle[] owned, Toggle[] booked) MarkRows(Transform card, int n, bool rarities = false)
     {
         var rows = Enumerable.Range(0, n).Select(i => Go("Row" + i, card).transform).ToArray();
-        return (rows.Select(r => Label("Name", r)).ToArray(), rows.Select(r => Add<Toggle>("Owned", r)).ToArray(), rows.Select(r => Add<Toggle>("Booked", r)).ToArray());
+        return (rows.Select((r, i) => Label("Name", r, rarities ? ColorResolveScript.getRarityForRarityInt(i) : "")).ToArray(), rows.Select(r => Add<Toggle>("Owned", r)).ToArray(), rows.Select(r => Add<Toggle>("Booked", r)).ToArray());
     }
 
     static void CollectionBook(Transform c)
@@ -40,9 +40,9 @@ public static partial class Scenes
 
         var leads = Screen<MyMythicLeadsListScript>("MyLeads", c);
         leads.prefab = Prefab<MyMythicSurvivorScript>("MythicLeadCard", m => (m.leadNames, m.ownedToggles, m.bookedToggles) = MarkRows(m.transform, 4)).gameObject;
-        leads.prefabLeads = Prefab<MyLeadSurvivorsScript>("LeadCard", m => (_, m.ownedToggles, m.bookedToggles) = MarkRows(m.transform, 6)).gameObject;
+        leads.prefabLeads = Prefab<MyLeadSurvivorsScript>("LeadCard", m => (_, m.ownedToggles, m.bookedToggles) = MarkRows(m.transform, 6, true)).gameObject;
         leads.prefabSurvivors = Prefab<MySurvivorsScript>("SurvivorCard").gameObject;
-        leads.prefabDefenders = Prefab<MyDefenderScript>("DefenderCard", m => (_, m.ownedToggles, m.bookedToggles) = MarkRows(m.transform, 6)).gameObject;
+        leads.prefabDefenders = Prefab<MyDefenderScript>("DefenderCard", m => (_, m.ownedToggles, m.bookedToggles) = MarkRows(m.transform, 6, true)).gameObject;
 
         var events = Screen<CBEventListScript>("Events", c);
         Wire(events);
@@ -53,6 +53,7 @@ public static partial class Scenes
         Handlers(events, "eventsDD", "eventChanged");
 
         var summary = Screen<CBSummaryScript>("Summary", c);
+        summary.supportInfoTweener = Panel(Go("SupportInfo", c));
         Wire(summary);
         var boxes = Enumerable.Range(0, 6).Select(_ => new Image[0]).ToArray();
         foreach (var f in summary.GetType().GetFields().Where(f => f.Name.EndsWith("Row")))

@@ -23,7 +23,7 @@ public static class Program
         Runtime.LoadScene("Loading");
         screen.Changes();
         for (int i = 0; i < 90 && Runtime.ActiveScene != "Main"; i++) { Runtime.Frame(1f / 30f); screen.Changes(); }
-        Runtime.Run(0.5f);
+        Runtime.Run(1.5f);
         screen.Changes();
         Console.WriteLine("ready");
 

@@ -46,8 +46,9 @@ public class CBEventListScript : MonoBehaviour {
             }
         }
         // Setting a different value fires the dropdown's change handler, and that handler rebuilds
-        // the content.
+        // the content; the value already shown fires nothing, so the content is rebuilt here.
         if (eventsDD.value == index) {
+            eventChanged(index);
         } else {
             eventsDD.value = index;
         }
