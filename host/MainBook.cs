@@ -93,12 +93,15 @@ public static partial class Scenes
         var xp = new[] { "filterSchXP", "rewardToggledSchXP", "filterHeroXP", "rewardToggledHeroXP", "filterSurvXP", "rewardToggledSurvXP", "filterMiniLlama", "rewardToggledMiniLlama" };
         var alertFilter = Script<AlertFiltersScript>("AlertFilters", alerts.transform);
         Wire(alertFilter);
+        AllOn(alertFilter);
         Handlers(alertFilter, filters.Concat(rewards).Concat(xp).Concat(new[] { "filterRare", "rewardToggledRare", "filterEpic", "rewardToggledEpic", "filterRePerk", "rewardToggledRePerkc", "filterPerkUp", "rewardToggledPerkUp" }).ToArray());
         var stormFilter = Script<StormAlertFiltersScript>("StormFilters", alerts.transform);
         Wire(stormFilter);
+        AllOn(stormFilter);
         Handlers(stormFilter, filters.Concat(rewards).Concat(new[] { "filterAmp", "filterToggledAmp", "filterFrost", "filterToggledFrost", "filterFire", "filterToggledFire" }).ToArray());
         var groupFilter = Script<GroupMissionFiltersScript>("GroupFilters", alerts.transform);
         Wire(groupFilter);
+        AllOn(groupFilter);
         var alertPairs = rewards.Concat(xp).Concat(new[] { "filterRare", "rewardToggledRare", "filterEpic", "rewardToggledEpic", "filterRePerk", "rewardToggledRePerkc", "filterPerkUp", "rewardToggledPerkUp" })
             .Select((s, i) => i % 2 == 0 ? "alert" + s : "alertR" + s.Substring(1)).ToArray();
         Handlers(groupFilter, filters.Concat(rewards).Concat(xp).Concat(alertPairs).ToArray());
@@ -106,8 +109,9 @@ public static partial class Scenes
         cooldowns.statics = Enumerable.Range(0, 3).Select(i => Go("Static" + i, cooldowns.transform)).ToArray();
 
         var profile = Screen<SSOPvESearchScript>("PvEProfile", c);
-        Wire(profile);
+        profile.tmpIF = Input("tmpIF", profile.transform);
         profile.nameInput = (TextMeshProUGUI)profile.tmpIF.textComponent;
+        Wire(profile);
         Nest(profile.profilePanel, "Body").transform.parent.gameObject.AddComponent<VerticalLayoutGroup>();
         profile.rowContent.transform.SetParent(profile.profilePanel.transform, false);
         var row = Script<StWStatsRowPrefab>("Row", profile.rowContent.transform, false);

@@ -21,16 +21,17 @@ public static partial class Scenes
     static void PvP(Transform c)
     {
         var compare = Screen<SSOPvPCompareScript>("Compare", c);
+        (compare.tmpIF1, compare.tmpIF2) = (Input("tmpIF1", compare.transform), Input("tmpIF2", compare.transform));
+        (compare.nameInput1, compare.nameInput2) = ((TextMeshProUGUI)compare.tmpIF1.textComponent, (TextMeshProUGUI)compare.tmpIF2.textComponent);
         Wire(compare);
-        compare.nameInput1 = (TextMeshProUGUI)compare.tmpIF1.textComponent;
-        compare.nameInput2 = (TextMeshProUGUI)compare.tmpIF2.textComponent;
         Nest(compare.statsContent, "Scroll");
         compare.pvpCompareStatsPrefab = Prefab<PvPCompareProfilePrefabScript>("CompareCard", p => p.row = PairRow("Row", p.baseLayout.transform, 3)).gameObject;
         Handlers(compare, "favDD1", "favoriteChanged1", "favDD2", "favoriteChanged2");
 
         var search = Screen<SSOPvPSearchScript>("PvPProfile", c);
-        Wire(search);
+        search.tmpIF = Input("tmpIF", search.transform);
         search.nameInput = (TextMeshProUGUI)search.tmpIF.textComponent;
+        Wire(search);
         search.favDD1 = compare.favDD1;
         search.favDD2 = compare.favDD2;
         Handlers(search, "favDD", "favoriteChanged");
@@ -94,6 +95,7 @@ public static partial class Scenes
 
         var cosmetics = Screen<CosmeticsListScript>("Cosmetics", c);
         Wire(cosmetics);
+        AllOn(cosmetics);
         cosmetics.rarityBoxes = Boxes(cosmetics.rarityPanel.transform, "Rarity", 5, "Fill", "Frame");
         cosmetics.prefab = tile;
         var list = Script<ListManager>("List", cosmetics.transform);
@@ -121,7 +123,7 @@ public static partial class Scenes
         map.chestPrefab = Prefab<MapChestPrefabScript>("Marker").gameObject;
         var filter = Script<MapFilterScript>("Filter", map.transform);
         Wire(filter);
-        foreach (var t in new[] { filter.chestToggle, filter.vendingToggle, filter.cartToggle, filter.ammoToggle, filter.gridToggle }) t.m_IsOn = true;
+        AllOn(filter);
         Handlers(filter, "chestToggle", "filterChanged", "vendingToggle", "filterChanged", "cartToggle", "filterChanged", "ammoToggle", "filterChanged", "gridToggle", "filterChanged");
         var grid = Script<MapGridScript>("GridLabels", map.transform);
         grid.mapDividerPrefab = Template("Divider");

@@ -23,6 +23,12 @@ public static partial class Scenes
         }
     }
 
+    /// <summary>The toggles of c start on, as the scene holds settings whose default is on.</summary>
+    static void AllOn(Component c)
+    {
+        foreach (var f in c.GetType().GetFields().Where(f => f.FieldType == typeof(Toggle))) ((Toggle)f.GetValue(c)).m_IsOn = true;
+    }
+
     static void Shell(Transform c, Canvas canvas)
     {
         var menu = Script<MainMenuScript>("MainMenu", c);
@@ -35,6 +41,7 @@ public static partial class Scenes
         Script<IconRemovalScript>("IconRemoval", c).editorHide = false;
         var settings = Screen<SettingsScript>("Settings", c);
         Wire(settings);
+        AllOn(settings);
         Handlers(settings, "orientToggle", "orientationToggled", "missionRefreshToggle", "missionRefershToggled", "newsRefreshToggle", "newsToggled", "fsToggle", "fsToggled");
         Script<SocialScript>("Social", c);
         Screen<SneakyScript>("CodePanel", c);
@@ -51,6 +58,7 @@ public static partial class Scenes
         Screen<UpdateDialogScript>("UpdateDialog", c);
         var update = Script<UpdateHandler>("Updates", c);
         Wire(update);
+        AllOn(update);
         Handlers(update, "betaToggle", "betaSwitched");
         Script<EmoteAppControlScript>("EmoteApp", c);
     }

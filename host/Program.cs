@@ -38,6 +38,7 @@ public static class Program
             catch (Exception e) { Console.WriteLine("! " + (e.InnerException ?? e).Message); }
             screen.Changes();
         }
+        PlayerPrefs.Save();
         return 0;
     }
 

@@ -151,9 +151,8 @@ public class SSOPvESearchScript : MonoBehaviour
     public void removeFavorite()
     {
         var favs = loadFavorites();
-        // The name comes from the dropdown option at the current index, so this removes the
-        // selected favourite, not the last searched name.
-        favs.Remove(favOptions[favDD.value].text);
+        // The remove button shows for the name that was searched, so that name is removed.
+        favs.Remove(lastSearch);
         var fav = new PvPFavHolder(favs);
         string json = JsonUtility.ToJson(fav);
         PlayerPrefs.SetString(FAV_KEY, json);

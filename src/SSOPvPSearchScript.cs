@@ -165,9 +165,8 @@ public class SSOPvPSearchScript : MonoBehaviour
     public void removeFavorite(){
 
         var favs = loadFavorites();
-        // Removes whatever favDD currently shows. At index 0 this is the placeholder text, which
-        // matches no stored entry.
-        favs.Remove(favOptions[favDD.value].text);
+        // The remove button shows for the profile that was searched, so that name is removed.
+        favs.Remove(lastSearch);
         var favHolder = new PvPFavHolder(favs);
         var jsonStr = JsonUtility.ToJson(favHolder);
         PlayerPrefs.SetString(FAV_KEY, jsonStr);

@@ -36,7 +36,8 @@ public class StartTests
         var start = first.Substring(0, first.IndexOf("$ call"));
         Assert.Contains("~ Canvas/MainMenu/welcomeDialogTweener [shown]", start);
         Assert.Contains("~ Canvas/MainMenu/welcomeDialogTweener [hidden]", first.Substring(start.Length));
-        Assert.Contains("logText \"ERROR: 404", first);
+        Assert.Contains("llamaTitle \"Daily Llama - Upgrade Llama\"", first);
+        Assert.Equal("1", host.Pref("SSO_AUTO"));
         Assert.Contains("> OpenURL: https://www.reddit.com/r/FortNiteBR/comments/83x7ew/fortnite_mobile_faq/", first);
         var second = host.Run("call MainMenuScript.welcomePvP");
         Assert.DoesNotContain("welcomeDialogTweener [shown]", second.Substring(0, second.IndexOf("$ call")));

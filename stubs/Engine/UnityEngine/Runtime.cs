@@ -111,6 +111,7 @@ namespace UnityEngine
                 pendingScene = null;
                 LoadScene(s);
             }
+            PlayerPrefs.Flush();
         }
 
         /// <summary>Runs frames of 1/30 s until the game clock has moved on by the given seconds.</summary>
