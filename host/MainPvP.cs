@@ -13,7 +13,7 @@ public static partial class Scenes
     {
         var b = Add<Button>(name, parent);
         b.gameObject.AddComponent<Image>();
-        Label("Text", b.transform);
+        Label("Text", b.transform, name);
         Add<VectorImage>("Icon", b.transform);
         return b.gameObject;
     }
@@ -25,22 +25,22 @@ public static partial class Scenes
         (compare.nameInput1, compare.nameInput2) = ((TextMeshProUGUI)compare.tmpIF1.textComponent, (TextMeshProUGUI)compare.tmpIF2.textComponent);
         Wire(compare);
         Nest(compare.statsContent, "Scroll");
-        compare.pvpCompareStatsPrefab = Prefab<PvPCompareProfilePrefabScript>("CompareCard", p => p.row = PairRow("Row", p.baseLayout.transform, 3)).gameObject;
+        compare.pvpCompareStatsPrefab = Prefab<PvPCompareProfilePrefabScript>("CompareCard", p => { Object.DestroyImmediate(p.row); p.row = PairRow("Row", p.baseLayout.transform, 3); }).gameObject;
         Handlers(compare, "favDD1", "favoriteChanged1", "favDD2", "favoriteChanged2");
 
         var search = Screen<SSOPvPSearchScript>("PvPProfile", c);
         search.tmpIF = Input("tmpIF", search.transform);
         search.nameInput = (TextMeshProUGUI)search.tmpIF.textComponent;
+        (search.favDD1, search.favDD2) = (compare.favDD1, compare.favDD2);
         Wire(search);
-        search.favDD1 = compare.favDD1;
-        search.favDD2 = compare.favDD2;
         Handlers(search, "favDD", "favoriteChanged");
-        var filter = Script<PvPProfileFilterScript>("Filter", search.filterContainer.transform);
+        var filter = Script<PvPProfileFilterScript>("Filter", search.transform);
         Wire(filter);
         filter.squadButtons = new[] { "Solo", "Duo", "Squad" }.Select(n => FilterButton(n, filter.transform)).ToArray();
         filter.platformButtons = new[] { "PC", "XB", "PS" }.Select(n => FilterButton(n, filter.transform)).ToArray();
         var mainStats = Script<PvPProfileStatsPrefabScriptV2>("Stats", search.transform);
         Wire(mainStats);
+        Object.DestroyImmediate(mainStats.row);
         mainStats.row = PairRow("Row", mainStats.baseLayout.transform);
         (mainStats.colorStrWin, mainStats.colorStrTop3, mainStats.colorStrTop6) = ("FFD700", "C0C0C0", "CD7F32");
 
@@ -55,6 +55,7 @@ public static partial class Scenes
         Panel(dialog);
         board.statsScript = Script<PvPProfileStatsPrefabScript>("Stats", Go("Body", dialog.transform).transform);
         Wire(board.statsScript);
+        Object.DestroyImmediate(board.statsScript.row);
         board.statsScript.row = PairRow("Row", board.statsScript.baseLayout.transform);
         (board.statsScript.colorStrWin, board.statsScript.colorStrTop3, board.statsScript.colorStrTop6) = ("FFD700", "C0C0C0", "CD7F32");
 
