@@ -99,6 +99,7 @@ public static partial class Scenes
         AllOn(cosmetics);
         cosmetics.rarityBoxes = Boxes(cosmetics.rarityPanel.transform, "Rarity", 5, "Fill", "Frame");
         cosmetics.prefab = tile;
+        cosmetics.useDynamicList = System.Environment.GetEnvironmentVariable("SCENE_DYNAMIC_LIST") == "true";
         var list = Script<ListManager>("List", cosmetics.transform);
         (list.content, list.prefab) = (cosmetics.content, tile);
         var pooled = Script<ListManagerDynamic>("PooledList", cosmetics.transform);

@@ -148,8 +148,8 @@ public class PvPSalePrefabScript : MonoBehaviour, ImageCacheRequester {
     }
 
     /// <summary>
-    /// This overload neither resets the previous sprite nor sets expectedUrl. SpriteLoaded then
-    /// accepts a result only if saleItem.path equals the last expectedUrl.
+    /// This overload does not reset the previous sprite; it expects the sale's own image, so
+    /// SpriteLoaded accepts the result for saleItem.path.
     /// </summary>
     public void init(SSOPvPSale saleItem) {
 
@@ -161,6 +161,7 @@ public class PvPSalePrefabScript : MonoBehaviour, ImageCacheRequester {
         bg.gameObject.SetActive(false);
         title.SetText(saleItem.title);
         price.SetText(saleItem.final_price);
+        expectedUrl = saleItem.path;
         ImageCache.GetInstance().GetSpriteFromURL(saleItem.path, this);
     }
 
