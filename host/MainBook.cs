@@ -52,7 +52,7 @@ public static partial class Scenes
         events.weaponGroupPrefab = group;
         Handlers(events, "eventsDD", "eventChanged");
 
-        var summary = Screen<CBSummaryScript>("Summary", c);
+        var summary = Script<CBSummaryScript>("Summary", c);
         summary.supportInfoTweener = Panel(Go("SupportInfo", c));
         Wire(summary);
         var boxes = Enumerable.Range(0, 6).Select(_ => new Image[0]).ToArray();
@@ -108,7 +108,7 @@ public static partial class Scenes
         var cooldowns = Script<AlertCDInfoScript>("Cooldowns", alerts.transform);
         cooldowns.statics = Enumerable.Range(0, 3).Select(i => Go("Static" + i, cooldowns.transform)).ToArray();
 
-        var profile = Screen<SSOPvESearchScript>("PvEProfile", c);
+        var profile = Script<SSOPvESearchScript>("PvEProfile", c);
         profile.tmpIF = Input("tmpIF", profile.transform);
         profile.nameInput = (TextMeshProUGUI)profile.tmpIF.textComponent;
         Wire(profile);

@@ -20,7 +20,7 @@ public static partial class Scenes
 
     static void PvP(Transform c)
     {
-        var compare = Screen<SSOPvPCompareScript>("Compare", c);
+        var compare = Script<SSOPvPCompareScript>("Compare", c);
         (compare.tmpIF1, compare.tmpIF2) = (Input("tmpIF1", compare.transform), Input("tmpIF2", compare.transform));
         (compare.nameInput1, compare.nameInput2) = ((TextMeshProUGUI)compare.tmpIF1.textComponent, (TextMeshProUGUI)compare.tmpIF2.textComponent);
         Wire(compare);
@@ -28,7 +28,7 @@ public static partial class Scenes
         compare.pvpCompareStatsPrefab = Prefab<PvPCompareProfilePrefabScript>("CompareCard", p => { Object.DestroyImmediate(p.row); p.row = PairRow("Row", p.baseLayout.transform, 3); }).gameObject;
         Handlers(compare, "favDD1", "favoriteChanged1", "favDD2", "favoriteChanged2");
 
-        var search = Screen<SSOPvPSearchScript>("PvPProfile", c);
+        var search = Script<SSOPvPSearchScript>("PvPProfile", c);
         search.tmpIF = Input("tmpIF", search.transform);
         search.nameInput = (TextMeshProUGUI)search.tmpIF.textComponent;
         (search.favDD1, search.favDD2) = (compare.favDD1, compare.favDD2);
@@ -120,7 +120,7 @@ public static partial class Scenes
         checklist.dividerPrefab = Prefab<BPWeekDividerScript>("Divider", d => Size(d, 1010, 80)).gameObject;
         Script<BPSummaryScript>("Summary", bp.transform);
 
-        var map = Screen<MapChestScript>("Map", c);
+        var map = Script<MapChestScript>("Map", c);
         Wire(map);
         map.chestPrefab = Prefab<MapChestPrefabScript>("Marker").gameObject;
         var filter = Script<MapFilterScript>("Filter", map.transform);
@@ -146,7 +146,7 @@ public static partial class Scenes
         foreach (var g in new[] { news.ytContent, news.forumContent, news.insiderContent, news.announceContent }) g.AddComponent<VerticalLayoutGroup>();
         news.newsArticlePrefab = Prefab<NewsPrefabScript>("Article", a => Size(a, 1010, 250)).gameObject;
 
-        var push = Screen<NotificationPanelScript>("PushTopics", c);
+        var push = Script<NotificationPanelScript>("PushTopics", c);
         Wire(push);
         push.topicPrefab = Prefab<TopicPrefabScript>("Topic").gameObject;
         push.baseContent.AddComponent<VerticalLayoutGroup>();
@@ -162,7 +162,7 @@ public static partial class Scenes
         Wire(debug.debugTopic);
         debug.debugTopic.gameObject.SetActive(false);
 
-        var iap = Screen<IAPControllerScript>("Supporter", c);
+        var iap = Script<IAPControllerScript>("Supporter", c);
         Wire(iap);
         iap.supportBackgrounds = new[] { Add<Image>("Background", iap.transform) };
         iap.IAPProductPrefab = Prefab<IAPProductScript>("Product").gameObject;

@@ -128,9 +128,7 @@ public class MapChestScript : MonoBehaviour, ImageCacheRequester
 
     public void setVendingData(List<MapCoord> vendingCoords)
     {
-        // The check is on chestCoords, not the vendingCoords argument, so a null vending list
-        // still clears content whenever chest data is present.
-        if (chestCoords != null)
+        if (vendingCoords != null)
         {
             if (isLoaded)
             {
