@@ -142,6 +142,9 @@ public static partial class Scenes
     static void Services(Transform c)
     {
         var news = Screen<NewsControllerScript>("News", c);
+        (news.newIcon, news.newIcon2) = (Label("NewsBadge", c, "NEW").gameObject, Label("NewsBadge2", c, "NEW").gameObject);
+        news.newIcon.SetActive(false);
+        news.newIcon2.SetActive(false);
         Wire(news);
         foreach (var g in new[] { news.ytContent, news.forumContent, news.insiderContent, news.announceContent }) g.AddComponent<VerticalLayoutGroup>();
         news.newsArticlePrefab = Prefab<NewsPrefabScript>("Article", a => Size(a, 1010, 250)).gameObject;

@@ -46,6 +46,7 @@ public class NewsControllerScript : MonoBehaviour
     public void UpdateNews(bool auto = false)
     {
         if (loading) return;
+        loading = true;
         clearContent();
         StartCoroutine(getNews(auto));
     }

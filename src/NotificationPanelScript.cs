@@ -155,7 +155,7 @@ public class NotificationPanelScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Storm and group topics are not included in this loop.
+    /// Every topic list is unsubscribed, so no topic stays active once support ends.
     /// </summary>
     private void unsubcribeAll()
     {
@@ -168,6 +168,14 @@ public class NotificationPanelScript : MonoBehaviour
             subscribe(false, s);
         }
         foreach (String s in topicsHighMissions)
+        {
+            subscribe(false, s);
+        }
+        foreach (String s in topicsStormMissions)
+        {
+            subscribe(false, s);
+        }
+        foreach (String s in topicsGroupMissions)
         {
             subscribe(false, s);
         }

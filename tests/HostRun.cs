@@ -17,6 +17,7 @@ public sealed class HostRun : IDisposable
     /// <summary>Settings (environment variables) for the program, such as APP_PLATFORM.</summary>
     public Dictionary<string, string> Env { get; } = new Dictionary<string, string>();
     readonly int port;
+    public string WebBase => "http://127.0.0.1:" + port;
 
     public HostRun()
     {

@@ -89,7 +89,7 @@ namespace UnityEngine
             {
                 if (co.done) continue;
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
-                if (Ready(co.waitingOn)) Step(co);
+                if (co.steppedFrame < Time.frameCount && Ready(co.waitingOn)) Step(co);
             }
             coroutines.RemoveAll(c => c.done);
 
@@ -149,8 +149,10 @@ namespace UnityEngine
             foreach (var c in coroutines.Where(c => c.owner == (Object)owner)) c.done = true;
         }
 
+        /// <summary>Runs the coroutine to its next yield; it resumes on a later frame at the earliest.</summary>
         static void Step(Coroutine co)
         {
+            co.steppedFrame = Time.frameCount;
             while (true)
             {
                 if (co.stack.Count == 0) { co.done = true; return; }
