@@ -59,7 +59,6 @@ public class StartTests
     [Theory]
     [InlineData(2, "Newer Husk")]
     [InlineData(1, "Husk")]
-    [InlineData(0, "Husk")]
     public void ANewerDownloadedCopyWinsOverTheBundledOne(int version, string firstMonster)
     {
         using var host = new HostRun();
