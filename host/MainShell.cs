@@ -72,6 +72,15 @@ public static partial class Scenes
         return ac;
     }
 
+    /// <summary>A weapon comparison: stat rows, two rows of ingredient slots and the offense input.</summary>
+    static void Comparison(Component stats)
+    {
+        Wire(stats);
+        StatRows(stats, "stat");
+        foreach (var side in new[] { "w1Ings", "w2Ings" }) stats.GetType().GetField(side).SetValue(stats, Ingredients(stats.transform, side, 4, false));
+        Handlers(stats, "offenseInput", "offenseChanged");
+    }
+
     static TitledTextListScript TextList(string name, Transform c, GameObject buttonPrefab, TitledTextViewControl view, params string[] langs)
     {
         var list = Screen<TitledTextListScript>(name, c, share: false);
@@ -131,18 +140,8 @@ public static partial class Scenes
         var pairs = new[] { "wepCat1", "wepCat1Changed", "wepCat2", "wepCat2Changed", "wepType1", "wepType1Changed", "wepType2", "wepType2Changed", "wepList1", "wep1Changed", "wepList2", "wep2Changed" };
         Handlers(ranged, pairs);
         Handlers(melee, pairs);
-        var rangedStats = Script<WeaponComparisonScript>("RangedStats", ranged.transform);
-        Wire(rangedStats);
-        StatRows(rangedStats, "stat");
-        rangedStats.w1Ings = Ingredients(rangedStats.transform, "Ingredients1", 4, false);
-        rangedStats.w2Ings = Ingredients(rangedStats.transform, "Ingredients2", 4, false);
-        Handlers(rangedStats, "offenseInput", "offenseChanged");
-        var meleeStats = Script<MeleeWeaponComparisonScript>("MeleeStats", ranged.transform);
-        Wire(meleeStats);
-        StatRows(meleeStats, "stat");
-        meleeStats.w1Ings = Ingredients(meleeStats.transform, "Ingredients1", 4, false);
-        meleeStats.w2Ings = Ingredients(meleeStats.transform, "Ingredients2", 4, false);
-        Handlers(meleeStats, "offenseInput", "offenseChanged");
+        Comparison(Script<WeaponComparisonScript>("RangedStats", ranged.transform));
+        Comparison(Script<MeleeWeaponComparisonScript>("MeleeStats", ranged.transform));
 
         var calc = Script<UpgradeCalcScript>("UpgradeCalc", c);
         Wire(calc);

@@ -1,10 +1,9 @@
+using static HostRun;
 using Xunit;
 
 /// <summary>Jobs 35 and 36: battle pass challenges and the map.</summary>
 public class BattlePassAndMapTests
 {
-    static string After(string output, string command) => output.Substring(output.LastIndexOf("$ " + command));
-
     [Fact]
     public void SectionsTrackChallengesAndTheSummaryListsTheRemainingOnes()
     {

@@ -1,11 +1,10 @@
+using static HostRun;
 using Xunit;
 
 /// <summary>Jobs 18 to 24: my heroes, traps, weapons, leads and survivors, events, the summary and
 /// the reward tables.</summary>
 public class CollectionBookTests
 {
-    static string After(string output, string command) => output.Substring(output.LastIndexOf("$ " + command));
-
     [Fact]
     public void MyHeroesMarksAreRememberedAndShowOnTheHeroDetailBar()
     {

@@ -48,6 +48,9 @@ public sealed class HostRun : IDisposable
         File.WriteAllBytes(f, content);
     }
 
+    /// <summary>What the program printed from the last time the command was typed.</summary>
+    public static string After(string output, string command) => output.Substring(output.LastIndexOf("$ " + command));
+
     /// <summary>PlayerPrefs as an earlier run (or an older app version) left them.</summary>
     public void Prefs(string json) => File.WriteAllText(Path.Combine(DataDir, "playerprefs.json"), json);
 

@@ -1,3 +1,4 @@
+using static HostRun;
 using System.IO;
 using Xunit;
 
@@ -5,8 +6,6 @@ using Xunit;
 /// and cooldowns, and the research alarm.</summary>
 public class PvEOnlineTests
 {
-    static string After(string output, string command) => output.Substring(output.LastIndexOf("$ " + command));
-
     [Fact]
     public void AlertsAreListedPerRegionAndTheFiltersHideAtTheNextRefresh()
     {

@@ -1,11 +1,10 @@
+using static HostRun;
 using System.IO;
 using Xunit;
 
 /// <summary>Jobs 13 to 17: heroes, traps, weapon comparison, upgrade calculator, text lists.</summary>
 public class PvEReferenceTests
 {
-    static string After(string output, string command) => output.Substring(output.LastIndexOf("$ " + command));
-
     [Fact]
     public void HeroesPerksBonusesAndADetailWhoseMarksAreRemembered()
     {

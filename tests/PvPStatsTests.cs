@@ -1,11 +1,10 @@
+using static HostRun;
 using Xunit;
 
 /// <summary>Jobs 28 to 30: player stats with filters and favourites, comparing two players, and
 /// the leaderboard.</summary>
 public class PvPStatsTests
 {
-    static string After(string output, string command) => output.Substring(output.LastIndexOf("$ " + command));
-
     [Fact]
     public void PlayerStatsWithTheFilterBarFavouritesAndShare()
     {

@@ -1,3 +1,4 @@
+using static HostRun;
 using System.IO;
 using Xunit;
 
@@ -5,8 +6,6 @@ using Xunit;
 /// emote app promo, run in the host as a user would.</summary>
 public class ServicesTests
 {
-    static string After(string output, string command) => output.Substring(output.LastIndexOf("$ " + command));
-
     [Fact]
     public void NewsIsSortedIntoItsListsMarkedNewOnceAndOpensArticles()
     {

@@ -1,3 +1,4 @@
+using static HostRun;
 using System.IO;
 using Xunit;
 
@@ -5,8 +6,6 @@ using Xunit;
 /// hidden code panel, the random drop location and the device helpers.</summary>
 public class ShellTests
 {
-    static string After(string output, string command) => output.Substring(output.IndexOf("$ " + command));
-
     [Fact]
     public void RemoteUpdateDownloadsNewerFilesAndRemembersTheUsersChoices()
     {
@@ -115,7 +114,7 @@ public class ShellTests
     {
         using var host = new HostRun();
         var output = host.Run("call SneakyScript.clicked", "call SneakyScript.clicked", "call SneakyScript.clicked", "call SneakyScript.clicked", "call SneakyScript.clicked", "show SneakyScript", "call SneakyScript.clicked", "show SneakyScript", "set SneakyScript.input 1234567", "call SneakyScript.validate");
-        Assert.Contains("CodePanel [hidden]", After(output, "show SneakyScript"));
+        Assert.Contains("CodePanel [hidden]", output.Substring(output.IndexOf("$ show SneakyScript")));
         Assert.Contains("~ Canvas/CodePanel [shown]", output);
         Assert.Contains("> Toast: Something isn't right...", output);
         Assert.Null(host.Pref("adFree"));

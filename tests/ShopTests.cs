@@ -1,11 +1,10 @@
+using static HostRun;
 using System.IO;
 using Xunit;
 
 /// <summary>Jobs 31 to 34: the item shop, cosmetics, PvP weapons and PvP items.</summary>
 public class ShopTests
 {
-    static string After(string output, string command) => output.Substring(output.LastIndexOf("$ " + command));
-
     [Fact]
     public void ShopShowsTheGroupsAndATileOpensTheGalleryImageToShare()
     {
