@@ -1,4 +1,5 @@
 using static HostRun;
+using System.IO;
 using Xunit;
 
 /// <summary>Jobs 35 and 36: battle pass challenges and the map.</summary>
@@ -48,5 +49,18 @@ public class BattlePassAndMapTests
         Assert.DoesNotContain("img:vending", after);
         Assert.DoesNotContain("coords", after);
         Assert.Contains("img:ammobox", after);
+    }
+
+    [Fact]
+    public void AnEmptyVendingUpdateLeavesTheLoadedMarkersAlone()
+    {
+        using var host = new HostRun();
+        var beta = "www.statsapp.example/app-data/beta/master.json";
+        host.Serve(beta, File.ReadAllText(Path.Combine(host.WebDir, beta)).Replace("{\n   \"type\": \"mcredits\"", "{\"type\":\"vendingmachines\",\"minVersion\":\"1.0.0\",\"version\":3},{\n   \"type\": \"mcredits\""));
+        host.Serve("www.statsapp.example/app-data/beta/vendingmachines.json", "{\"version\":3}");
+        var output = host.Run("call MapChestScript.loadIfNeeded", "set UpdateHandler.betaToggle off", "call UpdateHandler.CheckForUpdates", "call MapChestScript.loadIfNeeded", "show MapChestScript");
+        Assert.Contains("File Downloaded: vendingmachines version: 3", output);
+        Assert.Contains("icon img:vending", After(output, "show"));
+        Assert.DoesNotContain("[error]", host.Errors);
     }
 }
