@@ -54,7 +54,7 @@ public class PvEOnlineTests
         Assert.Contains("favDD <*- Favorites -*|Ranger Fox>", profile);
         Assert.Contains("title \"Power Level (est):\"\n  value \"82.46\"", After(output, "show StWStatsRowPrefab"));
 
-        var second = host.Run("set SSOPvESearchScript.favDD 1", "call SSOPvESearchScript.removeFavorite", "set SSOPvESearchScript.tmpIF", "call SSOPvESearchScript.searchProfile", "show SSOPvESearchScript");
+        var second = host.Run("set SSOPvESearchScript.tmpIF Ranger Fox", "call SSOPvESearchScript.searchProfile", "call SSOPvESearchScript.removeFavorite", "set SSOPvESearchScript.tmpIF", "call SSOPvESearchScript.searchProfile", "show SSOPvESearchScript");
         Assert.Contains("favDD <*- Favorites -*>", After(second, "show"));
         Assert.Contains("logText \"Input Field Empty...\"", After(second, "show"));
         Assert.Equal("Ranger Fox", host.Pref("MY_PVE_ACCOUNT"));

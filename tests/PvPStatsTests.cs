@@ -18,7 +18,7 @@ public class PvPStatsTests
         Assert.Contains("XB color:#7F3899FF", After(output, "show SSOPvPSearchScript"));
         Assert.Contains("> Share: Check out Swift Hawk Fortnite Stats! http://www.statsapp.example/stats/?player=Swift%20Hawk", output);
 
-        var second = host.Run("set SSOPvPSearchScript.favDD 1", "call SSOPvPSearchScript.removeFavorite", "set SSOPvPSearchScript.tmpIF nobody", "call SSOPvPSearchScript.searchProfile", "show SSOPvPSearchScript");
+        var second = host.Run("set SSOPvPSearchScript.tmpIF Swift Hawk", "call SSOPvPSearchScript.searchProfile", "call SSOPvPSearchScript.removeFavorite", "set SSOPvPSearchScript.tmpIF nobody", "call SSOPvPSearchScript.searchProfile", "show SSOPvPSearchScript");
         Assert.Contains("favDD <*- Favorites -*>", After(second, "show"));
         Assert.Contains("logText \"No Profile found...\"", After(second, "show"));
         var third = host.Run("set SSOPvPSearchScript.tmpIF Idle Cat", "call SSOPvPSearchScript.searchProfile", "show SSOPvPSearchScript", "set SSOPvPSearchScript.tmpIF", "call SSOPvPSearchScript.searchProfile", "show SSOPvPSearchScript");
