@@ -274,4 +274,3 @@ public class WeaponListScript : MonoBehaviour, AutoCompleteInterface
         return null;
     }
 }
-
