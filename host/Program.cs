@@ -113,7 +113,7 @@ public static class Program
     static void Call(string rest)
     {
         var (target, member, arg) = Split(rest);
-        var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .Where(x => x.Name == member && x.GetParameters().Length == (arg == null ? 0 : 1)).FirstOrDefault()
             ?? throw new Exception("no handler " + member + (arg == null ? "()" : "(arg)") + " on " + target.GetType().Name);
         object[] ps = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };

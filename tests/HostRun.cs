@@ -76,6 +76,8 @@ public sealed class HostRun : IDisposable
         Output = p.StandardOutput.ReadToEnd();
         p.WaitForExit(60000);
         Errors = err.Result;
+        // A line starting with "! " is a command the program could not carry out.
+        Xunit.Assert.DoesNotMatch("(^|\n)! ", Output);
         return Output;
     }
 

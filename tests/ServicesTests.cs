@@ -85,7 +85,7 @@ public class ServicesTests
         Assert.Contains("+ Canvas/FullImage/Frame/image img:sprite 1000x1000", first);
         Assert.Contains("Loaded from file: chests.png", host.Errors);
         Assert.True(File.Exists(Path.Combine(host.DataDir, "images", "chests.png")));
-        var second = host.Run("call ImageCache.deleteFiles", "call FullImageScript.loadImage");
+        var second = host.Run("call ImageCache.deleteFiles");
         Assert.Matches("cacheSize \"[1-9][0-9.]* KB\"", second);
         Assert.Contains("~ Canvas/ImageCache/cacheSize \"0 KB\"", second);
         File.Delete(Path.Combine(host.WebDir, "www.guides.example/map/vending.png"));
