@@ -98,7 +98,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => Runtime.Descendants(this, true).Where(g => g.activeInHierarchy || g == this).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+        public T GetComponentInChildren<T>() => Runtime.Descendants(this, true).Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) => Runtime.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
