@@ -25,12 +25,17 @@ public sealed class HostRun : IDisposable
         Directory.CreateDirectory(WebDir);
         foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "www"), "*", SearchOption.AllDirectories))
             ServeFile(Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "www"), f), File.ReadAllBytes(f));
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        new Thread(() => WebStandIn.Main(new[] { WebDir, port.ToString() })) { IsBackground = true }.Start();
-        Thread.Sleep(200);
+        HttpListener web = null;
+        while (web == null)
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            try { web = WebStandIn.Start(port.ToString()); } catch (HttpListenerException) { }
+        }
+        var folder = WebDir;
+        new Thread(() => WebStandIn.Loop(web, folder)) { IsBackground = true }.Start();
     }
 
     /// <summary>Puts a file where the web stand-in serves it: host/path.</summary>

@@ -13,10 +13,21 @@ public static class WebStandIn
     {
         string folder = Path.GetFullPath(args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "../../../www"));
         string port = args.Length > 1 ? args[1] : "8765";
+        var listener = Start(port);
+        Console.WriteLine("Web stand-in serving " + folder + " on http://127.0.0.1:" + port + "/");
+        Loop(listener, folder);
+    }
+
+    public static HttpListener Start(string port)
+    {
         var listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
-        Console.WriteLine("Web stand-in serving " + folder + " on http://127.0.0.1:" + port + "/");
+        return listener;
+    }
+
+    public static void Loop(HttpListener listener, string folder)
+    {
         while (true)
         {
             var context = listener.GetContext();
