@@ -7,7 +7,8 @@ using UnityEngine;
 
 namespace Firebase
 {
-    public class FirebaseException : Exception { public FirebaseException(string m) : base(m) { } }
+    /// <summary>The scripts import this namespace; the classes they call live in Auth and Messaging.</summary>
+    public static class FirebaseApp { }
 }
 
 namespace Firebase.Auth

@@ -43,7 +43,6 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
-        public string url { get; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
@@ -53,7 +52,6 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, Route(url));
             if (postData != null) request.Content = new ByteArrayContent(postData);
             if (headers != null) foreach (var h in headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);

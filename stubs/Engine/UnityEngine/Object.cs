@@ -147,8 +147,7 @@ namespace UnityEngine
         public Vector2 sizeDelta;
         public Vector2 anchoredPosition;
         public Vector2 anchorMin, anchorMax = new Vector2(1, 1);
-        public Vector2 offsetMin, offsetMax;
-        public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
+        public Vector2 offsetMax;
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             if (axis == Axis.Vertical) sizeDelta = new Vector2(sizeDelta.x, size); else sizeDelta = new Vector2(size, sizeDelta.y);
@@ -168,14 +167,13 @@ namespace UnityEngine
                 if (go != null && go.activeInHierarchy && go.awakened) Runtime.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => enabledFlag && go.activeInHierarchy;
+        internal bool isActiveAndEnabled => enabledFlag && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool started;
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Runtime.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
     }
 

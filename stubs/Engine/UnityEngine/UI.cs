@@ -17,9 +17,6 @@ namespace UnityEngine.Events
 
         /// <summary>What the scene file holds: a target object, a method name and an optional fixed argument.</summary>
         public void AddPersistentListener(Object target, string method, object arg = null) => persistent.Add((target, method, arg));
-        public int GetPersistentEventCount() => persistent.Count;
-        public string GetPersistentMethodName(int i) => persistent[i].method;
-        public Object GetPersistentTarget(int i) => persistent[i].target;
 
         internal UnityEventBase CloneRemapped(Func<Object, Object> map)
         {
@@ -133,8 +130,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public Sprite image;
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
 
@@ -164,7 +159,6 @@ namespace UnityEngine.UI
     {
         public int left, right, top, bottom;
         public int vertical => top + bottom;
-        public int horizontal => left + right;
     }
 
     public class HorizontalOrVerticalLayoutGroup : Behaviour
@@ -174,7 +168,6 @@ namespace UnityEngine.UI
     }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public static class LayoutRebuilder
     {

@@ -33,8 +33,6 @@ namespace VoxelBusters.NativePlugins
             Runtime.Show("Alert: " + title + " | " + message + " | " + string.Join(" ", buttons.Select(b => "[" + b + "]")));
         }
 
-        public bool HasOpenAlert => open.Count > 0;
-
         /// <summary>The user taps a button of the oldest open dialog.</summary>
         public bool Answer(string button)
         {
@@ -81,7 +79,6 @@ namespace VoxelBusters.NativePlugins
         public string ProductIdentifier { get; set; }
         public eBillingTransactionState TransactionState { get; set; }
         public eBillingTransactionVerificationState VerificationState { get; set; }
-        public string Error { get; set; }
     }
 
     public class Billing
@@ -108,7 +105,6 @@ namespace VoxelBusters.NativePlugins
                 ProductIdentifier = product.ProductIdentifier,
                 TransactionState = paid ? eBillingTransactionState.PURCHASED : eBillingTransactionState.FAILED,
                 VerificationState = paid ? eBillingTransactionVerificationState.SUCCESS : eBillingTransactionVerificationState.FAILED,
-                Error = paid ? null : "Payment not completed",
             };
             Runtime.Post(() => DidFinishProductPurchaseEvent?.Invoke(t));
         }
