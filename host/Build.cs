@@ -14,8 +14,10 @@ public static class Build
 {
     static readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
     static readonly List<Component> pending = new List<Component>();
+    /// <summary>Overlays drawn over what comes before them under the same parent: they catch its taps while shown.</summary>
+    public static readonly List<GameObject> Overlays = new List<GameObject>();
 
-    public static void Reset() { shared.Clear(); pending.Clear(); }
+    public static void Reset() { shared.Clear(); pending.Clear(); Overlays.Clear(); }
 
     public static GameObject Go(string name, Transform parent = null)
     {

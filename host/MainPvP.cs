@@ -158,6 +158,7 @@ public static partial class Scenes
             var section = Go(topics.name + "Section", push.baseContent.transform).transform;
             topics.transform.SetParent(section, false);
             locked.transform.SetParent(section, false);
+            Overlays.Add(locked);
         }
         var debug = Script<NotificationDebugScript>("Help", push.transform);
         Wire(debug);

@@ -109,12 +109,25 @@ public static class Program
         return (Target(head.Substring(0, dot)), head.Substring(dot + 1), arg);
     }
 
+    /// <summary>The app's purchase callbacks: only billing reaches them, after a purchase, never a button.</summary>
+    static readonly string[] BillingOnly = { "AdControllerScript.ProIAPDone", "AdControllerScript.TempProDone" };
+
+    /// <summary>An active overlay drawn after the object under a common parent catches its taps.</summary>
+    static void Reachable(GameObject g)
+    {
+        int Index(Transform t) => Enumerable.Range(0, t.parent.childCount).First(i => t.parent.GetChild(i) == t);
+        foreach (var o in Build.Overlays.Where(o => o != null && o.activeInHierarchy))
+            for (var t = g.transform; t.parent != null; t = t.parent)
+                if (t.parent == o.transform.parent && Index(t) < Index(o.transform)) throw new Exception("covered by " + o.name + ": the tap does not reach it");
+    }
+
     /// <summary>A tap on the button wired to that handler.</summary>
     static void Call(string rest)
     {
         var (target, member, arg) = Split(rest);
+        Reachable(target.gameObject);
         var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-            .Where(x => x.Name == member && x.GetParameters().Length == (arg == null ? 0 : 1)).FirstOrDefault()
+            .Where(x => x.Name == member && x.GetParameters().Length == (arg == null ? 0 : 1) && !BillingOnly.Contains(target.GetType().Name + "." + member)).FirstOrDefault()
             ?? throw new Exception("no handler " + member + (arg == null ? "()" : "(arg)") + " on " + target.GetType().Name);
         object[] ps = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
         var r = m.Invoke(target, ps);
@@ -131,6 +144,7 @@ public static class Program
         var value = f.GetValue(target);
         if (index >= 0) value = ((System.Collections.IList)value)[index];
         var go = value is GameObject g ? g : ((Component)value).gameObject;
+        Reachable(go);
         arg = arg ?? string.Empty;
         var toggle = go.GetComponent<Toggle>();
         var dropdown = go.GetComponent<Dropdown>();
