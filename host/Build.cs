@@ -16,8 +16,10 @@ public static class Build
     static readonly List<Component> pending = new List<Component>();
     /// <summary>Overlays drawn over what comes before them under the same parent: they catch its taps while shown.</summary>
     public static readonly List<GameObject> Overlays = new List<GameObject>();
+    /// <summary>Buttons that lie on another object than their handler's script, by "Type.method".</summary>
+    public static readonly Dictionary<string, GameObject> Buttons = new Dictionary<string, GameObject>();
 
-    public static void Reset() { shared.Clear(); pending.Clear(); Overlays.Clear(); }
+    public static void Reset() { shared.Clear(); pending.Clear(); Overlays.Clear(); Buttons.Clear(); }
 
     public static GameObject Go(string name, Transform parent = null)
     {

@@ -87,7 +87,9 @@ public static partial class Scenes
         shop.dialogTweener = Panel(shop.gameObject);
         shop.content.AddComponent<VerticalLayoutGroup>();
         shop.saleGroupPrefab = Prefab<SalesGroupPrefabScript>("SaleGroup", g => { g.content.AddComponent<VerticalLayoutGroup>(); g.prefab = tile; }).gameObject;
-        Screen<QuickImageDialogScript>("QuickImage", c);
+        var quick = Screen<QuickImageDialogScript>("QuickImage", c);
+        Wire(quick);
+        quick.shareDD.transform.SetParent(quick.shareButton.transform, false);
         Script<ImageCache>("ImageCache", c);
         var full = Screen<FullImageScript>("FullImage", c);
         Wire(full);
@@ -151,6 +153,8 @@ public static partial class Scenes
 
         var push = Script<NotificationPanelScript>("PushTopics", c);
         Wire(push);
+        push.authOK.SetActive(false);
+        push.tokenOK.SetActive(false);
         push.topicPrefab = Prefab<TopicPrefabScript>("Topic").gameObject;
         push.baseContent.AddComponent<VerticalLayoutGroup>();
         foreach (var (topics, locked) in new[] { (push.llamaTopics, push.lockLlamas), (push.missionLowTopics, push.lockLowMissions), (push.missionHighTopics, push.lockHighMissions), (push.missionStormTopics, push.lockStormMissions), (push.missionGroupTopics, push.lockGroupMissions) })

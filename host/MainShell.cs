@@ -60,7 +60,11 @@ public static partial class Scenes
         Wire(update);
         AllOn(update);
         Handlers(update, "betaToggle", "betaSwitched");
-        Script<EmoteAppControlScript>("EmoteApp", c);
+        // The promo is the button that opens the store; LoadData shows it.
+        var emote = Script<EmoteAppControlScript>("EmoteApp", c);
+        Wire(emote);
+        emote.promo.SetActive(false);
+        Buttons["EmoteAppControlScript.openStore"] = emote.promo;
     }
 
     static AutoCompleteScript Search(string name, Transform parent, GameObject rowPrefab)
@@ -140,6 +144,9 @@ public static partial class Scenes
         var pairs = new[] { "wepCat1", "wepCat1Changed", "wepCat2", "wepCat2Changed", "wepType1", "wepType1Changed", "wepType2", "wepType2Changed", "wepList1", "wep1Changed", "wepList2", "wep2Changed" };
         Handlers(ranged, pairs);
         Handlers(melee, pairs);
+        // Each comparison's six dropdowns lie inside its dropdown selector.
+        foreach (var (list, selector) in new (Component, GameObject)[] { (ranged, ranged.DDSelector), (melee, ranged.DDSelectorM) })
+            for (int i = 0; i < pairs.Length; i += 2) ((Component)list.GetType().GetField(pairs[i]).GetValue(list)).transform.SetParent(selector.transform, false);
         Comparison(Script<WeaponComparisonScript>("RangedStats", ranged.transform));
         Comparison(Script<MeleeWeaponComparisonScript>("MeleeStats", ranged.transform));
 

@@ -112,9 +112,10 @@ public static class Program
     /// <summary>The app's purchase callbacks: only billing reaches them, after a purchase, never a button.</summary>
     static readonly string[] BillingOnly = { "AdControllerScript.ProIAPDone", "AdControllerScript.TempProDone" };
 
-    /// <summary>An active overlay drawn after the object under a common parent catches its taps.</summary>
+    /// <summary>A tap reaches a shown object, unless an active overlay drawn after it under a common parent catches it.</summary>
     static void Reachable(GameObject g)
     {
+        if (!g.activeInHierarchy) throw new Exception(g.name + " is not on screen");
         int Index(Transform t) => Enumerable.Range(0, t.parent.childCount).First(i => t.parent.GetChild(i) == t);
         foreach (var o in Build.Overlays.Where(o => o != null && o.activeInHierarchy))
             for (var t = g.transform; t.parent != null; t = t.parent)
@@ -125,7 +126,7 @@ public static class Program
     static void Call(string rest)
     {
         var (target, member, arg) = Split(rest);
-        Reachable(target.gameObject);
+        Reachable(Build.Buttons.TryGetValue(target.GetType().Name + "." + member, out var button) ? button : target.gameObject);
         var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .Where(x => x.Name == member && x.GetParameters().Length == (arg == null ? 0 : 1) && !BillingOnly.Contains(target.GetType().Name + "." + member)).FirstOrDefault()
             ?? throw new Exception("no handler " + member + (arg == null ? "()" : "(arg)") + " on " + target.GetType().Name);

@@ -47,6 +47,7 @@ public class CBSumHeroRowScript : MonoBehaviour
     public void statClicked(int rarity)
     {
         if (heroClass == null) return;
-        FindObjectOfType<MyHeroesListScript>().initWithSubList(heroClass.subClasses, "Missing " + ColorResolveScript.getRarityForRarityInt(rarity) + " " + heroClass.name + "s", rarity);
+        List<HeroSubClass> missing = heroClass.subClasses.FindAll(s => System.Array.IndexOf(s.rarities, rarity) >= 0 && !CBStatusItemScript.isMarked(s.getBookedKey(rarity)));
+        FindObjectOfType<MyHeroesListScript>().initWithSubList(missing, "Missing " + ColorResolveScript.getRarityForRarityInt(rarity) + " " + heroClass.name + "s", rarity);
     }
 }

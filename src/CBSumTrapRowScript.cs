@@ -32,6 +32,7 @@ public class CBSumTrapRowScript : MonoBehaviour
 
     public void statClicked(int rarity)
     {
-        FindObjectOfType<MyTrapsListScript>().initWithSubList(traps, "Missing " + ColorResolveScript.getRarityForRarityInt(rarity) + " " + label + " Traps", rarity);
+        List<TrapInformation> missing = traps.FindAll(t => t.versions.Exists(v => ColorResolveScript.getIntForRarity(v.rarity) == rarity) && !CBStatusItemScript.isMarked(t.getBookedKey(rarity)));
+        FindObjectOfType<MyTrapsListScript>().initWithSubList(missing, "Missing " + ColorResolveScript.getRarityForRarityInt(rarity) + " " + label + " Traps", rarity);
     }
 }

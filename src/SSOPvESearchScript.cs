@@ -259,6 +259,7 @@ public class SSOPvESearchScript : MonoBehaviour
         // The favourite check here runs before the profile is parsed, so it matches against the
         // typed name. It is repeated below against the username the service returns.
         removeButton.SetActive(inFav);
+        lastSearch = searchName;
 
         bool error = false;
         SSOPvEProfile deserializedProfile = JsonUtility.FromJson<SSOPvEProfile>(text);

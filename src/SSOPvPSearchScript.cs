@@ -259,6 +259,7 @@ public class SSOPvPSearchScript : MonoBehaviour
             }
         }
         removeButton.SetActive(foundFavorite);
+        lastSearch = searchName;
 
 
         if(profile.username == null || profile.username.Length == 0){

@@ -68,11 +68,12 @@ public class CollectionBookTests
     {
         using var host = new HostRun();
         host.Prefs("{\"Commando-Ramirez_R-2_BOOKED\":1,\"DEFENDER_Melee Defender_R-0_BOOKED\":1}");
-        var output = host.Run("call CBSummaryScript.Summarize", "show CBSummaryScript", "call CBSumHeroRowScript#0.statClicked 3", "call CBSumEventRowScript#0.statClicked 4");
+        var output = host.Run("call CBSummaryScript.Summarize", "show CBSummaryScript", "call CBSumHeroRowScript#0.statClicked 2", "call CBSumHeroRowScript#0.statClicked 3", "call CBSumEventRowScript#0.statClicked 4");
         var summary = After(output, "show");
         Assert.Contains("soldierRow\n    Box0 color:#9D9D9DFF\n      Count \"-\"\n    Box1 color:#5DB02EFF\n      Count \"-\"\n    Box2 color:#3C8BDFFF\n      Count \"1/1\"", summary);
         Assert.Contains("defenderRow\n    Box0 color:#9D9D9DFF\n      Count \"1/1\"\n    Box1 color:#5DB02EFF\n      Count \"0/2\"", summary);
         Assert.Contains("EventRow\n          title \"Blockbuster\"", summary);
+        Assert.Contains("$ call CBSumHeroRowScript#0.statClicked 2\n> Toast: Nothing to show\n$", output);
         Assert.Contains("+ Canvas/MyHeroes/title \"Missing Epic Soldiers\"", output);
         Assert.Contains("+ Canvas/Events/content/HeroMarks/title \"Star <color=#FCFF02FF>Raider</color>\"", output);
     }

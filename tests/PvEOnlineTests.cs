@@ -54,8 +54,9 @@ public class PvEOnlineTests
         Assert.Contains("favDD <*- Favorites -*|Ranger Fox>", profile);
         Assert.Contains("title \"Power Level (est):\"\n  value \"82.46\"", After(output, "show StWStatsRowPrefab"));
 
-        var second = host.Run("set SSOPvESearchScript.tmpIF Ranger Fox", "call SSOPvESearchScript.searchProfile", "call SSOPvESearchScript.removeFavorite", "set SSOPvESearchScript.tmpIF", "call SSOPvESearchScript.searchProfile", "show SSOPvESearchScript");
-        Assert.Contains("favDD <*- Favorites -*>", After(second, "show"));
+        host.Prefs(File.ReadAllText(Path.Combine(host.DataDir, "playerprefs.json")).Replace("Ranger Fox\\\"]", "Ranger Fox\\\",\\\"nobody\\\"]"));
+        var second = host.Run("set SSOPvESearchScript.tmpIF Ranger Fox", "call SSOPvESearchScript.searchProfile", "set SSOPvESearchScript.tmpIF nobody", "call SSOPvESearchScript.searchProfile", "call SSOPvESearchScript.removeFavorite", "set SSOPvESearchScript.tmpIF", "call SSOPvESearchScript.searchProfile", "show SSOPvESearchScript");
+        Assert.Contains("favDD <*- Favorites -*|Ranger Fox>", After(second, "show"));
         Assert.Contains("logText \"Input Field Empty...\"", After(second, "show"));
         Assert.Equal("Ranger Fox", host.Pref("MY_PVE_ACCOUNT"));
     }

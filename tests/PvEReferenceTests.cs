@@ -43,8 +43,8 @@ public class PvEReferenceTests
     public void WeaponComparisonByDropdownsAndSearchWithARememberedOffenseBonus()
     {
         using var host = new HostRun();
-        var output = host.Run("call WeaponListScript.loadAndShow", "set WeaponListScript.wepCat2 1", "set WeaponComparisonScript.offenseInput 50",
-            "call WeaponListScript.SetSelector false", "set AutoCompleteScript#0.input ICE", "call AutoCompletePrefabScript#0.clicked", "set MeleeWeaponListScript.wepList2 1");
+        var output = host.Run("call WeaponListScript.loadAndShow", "set WeaponListScript.wepCat2 1", "set WeaponComparisonScript.offenseInput 50", "set MeleeWeaponListScript.wepList2 1",
+            "call WeaponListScript.SetSelector false", "set AutoCompleteScript#0.input ICE", "call AutoCompletePrefabScript#0.clicked");
         Assert.Contains("~ Canvas/WeaponCompare/RangedStats/statDmg/Diff \"+60\" color:#00FF00FF", output);
         Assert.Contains("~ Canvas/WeaponCompare/RangedStats/statReload/Diff \"+2.5\" color:#FF0000FF", output);
         Assert.Contains("~ Canvas/WeaponCompare/RangedStats/statDmg/Value1 \"45\"", output);

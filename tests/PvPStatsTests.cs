@@ -1,4 +1,5 @@
 using static HostRun;
+using System.IO;
 using Xunit;
 
 /// <summary>Jobs 28 to 30: player stats with filters and favourites, comparing two players, and
@@ -18,9 +19,10 @@ public class PvPStatsTests
         Assert.Contains("XB color:#7F3899FF", After(output, "show SSOPvPSearchScript"));
         Assert.Contains("> Share: Check out Swift Hawk Fortnite Stats! http://www.statsapp.example/stats/?player=Swift%20Hawk", output);
 
-        var second = host.Run("set SSOPvPSearchScript.tmpIF Swift Hawk", "call SSOPvPSearchScript.searchProfile", "call SSOPvPSearchScript.removeFavorite", "set SSOPvPSearchScript.tmpIF nobody", "call SSOPvPSearchScript.searchProfile", "show SSOPvPSearchScript");
-        Assert.Contains("favDD <*- Favorites -*>", After(second, "show"));
-        Assert.Contains("logText \"No Profile found...\"", After(second, "show"));
+        host.Prefs(File.ReadAllText(Path.Combine(host.DataDir, "playerprefs.json")).Replace("Swift Hawk\\\"]", "Swift Hawk\\\",\\\"nobody\\\"]"));
+        var second = host.Run("set SSOPvPSearchScript.tmpIF Swift Hawk", "call SSOPvPSearchScript.searchProfile", "set SSOPvPSearchScript.tmpIF nobody", "call SSOPvPSearchScript.searchProfile", "call SSOPvPSearchScript.removeFavorite", "show SSOPvPSearchScript");
+        Assert.Contains("logText \"No Profile found...\"", second);
+        Assert.Contains("favDD <*- Favorites -*|Swift Hawk>", After(second, "show"));
         var third = host.Run("set SSOPvPSearchScript.tmpIF Idle Cat", "call SSOPvPSearchScript.searchProfile", "show SSOPvPSearchScript", "set SSOPvPSearchScript.tmpIF", "call SSOPvPSearchScript.searchProfile", "show SSOPvPSearchScript");
         Assert.Contains("logText \"No stats found for profile.\"", After(third.Substring(0, third.LastIndexOf("$ set")), "show"));
         Assert.Contains("logText \"Input Field Empty...\"", After(third, "show"));

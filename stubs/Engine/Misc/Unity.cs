@@ -1,4 +1,4 @@
-// Stand-ins for Unity Analytics (an event is logged), Unity Ads (ready at once; Show reports
+// Stand-ins for Unity Analytics (an event is logged), Unity Ads (ready once initialized; Show reports
 // finished), and the namespaces the scripts only name: IngameDebugConsole,
 // Unity.Collections.LowLevel.Unsafe and UnityEngine.Networking.
 using System;
@@ -34,8 +34,8 @@ namespace UnityEngine.Advertisements
         public static bool isSupported => true;
         public static bool isInitialized { get; private set; }
         public static void Initialize(string gameId) => isInitialized = true;
-        public static bool IsReady() => true;
-        public static bool IsReady(string placementId) => true;
+        public static bool IsReady() => isInitialized;
+        public static bool IsReady(string placementId) => isInitialized;
         public static void Show() => Runtime.Show("Ad shown");
         public static void Show(string placementId, ShowOptions options)
         {
