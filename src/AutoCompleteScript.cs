@@ -11,7 +11,6 @@ public class AutoCompleteScript : MonoBehaviour
     public TMP_InputField input;
     public GameObject content;
     public GameObject prefab;
-    public int maxSuggestions = 8;
 
     private List<string> items = new List<string>();
     private AutoCompleteInterface listener;
@@ -41,19 +40,13 @@ public class AutoCompleteScript : MonoBehaviour
         {
             return;
         }
-        int shown = 0;
         foreach (string item in items)
         {
-            if (shown == maxSuggestions)
-            {
-                break;
-            }
             if (item.ToLower().Contains(typed))
             {
                 GameObject row = Instantiate(prefab);
                 row.GetComponent<AutoCompletePrefabScript>().init(item, this);
                 row.transform.SetParent(content.transform, false);
-                shown++;
             }
         }
     }

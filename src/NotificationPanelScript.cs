@@ -155,7 +155,7 @@ public class NotificationPanelScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Every topic list is unsubscribed, so no topic stays active once support ends.
+    /// Every topic list is unsubscribed.
     /// </summary>
     private void unsubcribeAll()
     {

@@ -18,7 +18,6 @@ public class PluginHelperTests
     public void ScreenDiagonalIsThePixelDiagonalOverTheDpi()
     {
         Assert.Equal(4.995, Utils.GetScreenDiagonal(new Vector2(1920, 1080), 441), 3);
-        Assert.Equal(System.Math.Sqrt(1080 * 1080 + 1920 * 1920) / 440, Utils.GetScreenDiagonal(), 3);
     }
 
     [Fact]

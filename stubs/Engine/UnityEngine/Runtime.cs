@@ -26,12 +26,10 @@ namespace UnityEngine
         public static event Action<string> Shown;
         /// <summary>Every log line, errors included.</summary>
         public static event Action<LogType, string> Logged;
-        public static int ErrorCount { get; private set; }
 
         public static void Show(string line) { if (Shown != null) Shown(line); else Console.WriteLine(line); }
         internal static void Log(LogType type, string message)
         {
-            if (type == LogType.Error || type == LogType.Exception) ErrorCount++;
             if (Logged != null) Logged(type, message); else Console.Error.WriteLine(message);
         }
 

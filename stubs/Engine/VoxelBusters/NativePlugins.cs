@@ -71,8 +71,8 @@ namespace VoxelBusters.NativePlugins
         public string LocalizedPrice { get; set; }
     }
 
-    public enum eBillingTransactionState { PURCHASED, FAILED, RESTORED, REFUNDED }
-    public enum eBillingTransactionVerificationState { NOT_CHECKED, SUCCESS, FAILED }
+    public enum eBillingTransactionState { PURCHASED, FAILED, RESTORED }
+    public enum eBillingTransactionVerificationState { SUCCESS, FAILED }
 
     public class BillingTransaction
     {
@@ -140,7 +140,7 @@ namespace VoxelBusters.NativePlugins
 
     [Flags]
     public enum NotificationType { None = 0, Badge = 1, Sound = 2, Alert = 4 }
-    public enum eNotificationRepeatInterval { NONE, MINUTE, HOUR, DAY, WEEK, MONTH, YEAR }
+    public enum eNotificationRepeatInterval { NONE }
 
     public class CrossPlatformNotification
     {
