@@ -117,7 +117,7 @@ public static class Program
     {
         if (!g.activeInHierarchy) throw new Exception(g.name + " is not on screen");
         int Index(Transform t) => Enumerable.Range(0, t.parent.childCount).First(i => t.parent.GetChild(i) == t);
-        foreach (var o in Build.Overlays.Where(o => o != null && o.activeInHierarchy))
+        foreach (var o in Build.Overlays.Where(o => o.activeInHierarchy))
             for (var t = g.transform; t.parent != null; t = t.parent)
                 if (t.parent == o.transform.parent && Index(t) < Index(o.transform)) throw new Exception("covered by " + o.name + ": the tap does not reach it");
     }
@@ -126,9 +126,10 @@ public static class Program
     static void Call(string rest)
     {
         var (target, member, arg) = Split(rest);
-        Reachable(Build.Buttons.TryGetValue(target.GetType().Name + "." + member, out var button) ? button : target.gameObject);
+        var handler = target.GetType().Name + "." + member;
+        Reachable(Build.Buttons.TryGetValue(handler, out var button) ? button : target.gameObject);
         var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-            .Where(x => x.Name == member && x.GetParameters().Length == (arg == null ? 0 : 1) && !BillingOnly.Contains(target.GetType().Name + "." + member)).FirstOrDefault()
+            .Where(x => !BillingOnly.Contains(handler) && x.Name == member && x.GetParameters().Length == (arg == null ? 0 : 1)).FirstOrDefault()
             ?? throw new Exception("no handler " + member + (arg == null ? "()" : "(arg)") + " on " + target.GetType().Name);
         object[] ps = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
         var r = m.Invoke(target, ps);
