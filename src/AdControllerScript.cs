@@ -25,6 +25,7 @@
         private static string TEMP_SUP_KEY = "TEMP_SUPP_DATE";
         public WhiteCat.Tween.Tweener dialogTweener;
         private bool showingDialog;
+        private Coroutine controlLoop;
         
         //Ad Variable Control
         private int REWARDED_HOURS = 6;
@@ -106,7 +107,7 @@
                 addCooldownHours(REWARDED_HOURS);
             }
 
-            StartCoroutine(RewardAdControlLoop());
+            restartControlLoop();
         }
 
         public bool isPostponed() {
@@ -150,7 +151,7 @@
             
             closeDialog();
 
-            StartCoroutine(RewardAdControlLoop());
+            restartControlLoop();
 
             Analytics.CustomEvent("PostponeAd", new Dictionary<string, object>
                             {
@@ -176,6 +177,15 @@
         private void Log(string message)
         {
             Debug.Log(message);
+        }
+
+        /// <summary>
+        /// Starts the control loop, ending the one still running, so only one ever runs.
+        /// </summary>
+        private void restartControlLoop()
+        {
+            if(controlLoop != null) StopCoroutine(controlLoop);
+            controlLoop = StartCoroutine(RewardAdControlLoop());
         }
 
         IEnumerator RewardAdControlLoop()
@@ -336,8 +346,8 @@
         private const string ADS_PLACEMENT = "rewardedVideo";
 
         /// <summary>
-        /// The dialog closes even when no ad is ready. The cooldown change waits for
-        /// HandleShowResult.
+        /// The dialog closes even when no ad is ready; then the control loop starts again. The
+        /// cooldown change waits for HandleShowResult.
         /// </summary>
         public void showRewardAd(bool prewatch)
         {
@@ -359,6 +369,10 @@
                     { "prewatch", prewatch }
                 });
             }
+            else
+            {
+                restartControlLoop();
+            }
         }
 
         private void closeDialog() {
@@ -378,7 +392,7 @@
             closeDialog();
             
             addCooldownHours(REGULAR_MINUTES / 60.0);
-            StartCoroutine(RewardAdControlLoop());
+            restartControlLoop();
 
             // This is logged before reducePostpone, so it records the state the ad was shown
             // under.
@@ -413,7 +427,7 @@
             }
 
             //Resume Ad control loop
-            StartCoroutine(RewardAdControlLoop());
+            restartControlLoop();
         }
 
         public void addShareReward()

@@ -87,9 +87,11 @@ public class FullImageScript : MonoBehaviour, ImageCacheRequester
 
     /// <summary>
     /// Scales the sprite to 1.5 times the reported size, so a 400x300 image is drawn at 600x450.
+    /// An image for an earlier guide, still downloading when another was opened, is dropped.
     /// </summary>
     public void SpriteLoaded(Sprite sprite, float width, float height, string loadedUrl)
     {
+        if (!loadedUrl.Equals(url)) return;
         image.sprite = sprite;
         image.rectTransform.sizeDelta = new Vector2(width * 1.5f, height *1.5f);
         infoText.transform.parent.gameObject.SetActive(false);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,8 +31,10 @@ public class IconRemovalScript : MonoBehaviour
     }
 
     public static void FixIcons() {
-        objectsToHide.AddRange(GameObject.FindGameObjectsWithTag("Icons_Hide"));
-        objectsReplacements.AddRange(GameObject.FindGameObjectsWithTag("Icons_Replacement"));
+        // Objects hidden by an earlier call are kept, as the tag search finds active objects only;
+        // destroyed ones are dropped and none is listed twice.
+        objectsToHide = objectsToHide.Where(go => go != null).Union(GameObject.FindGameObjectsWithTag("Icons_Hide")).ToList();
+        objectsReplacements = objectsReplacements.Where(go => go != null).Union(GameObject.FindGameObjectsWithTag("Icons_Replacement")).ToList();
 
         hideIcons = PlayerPrefs.GetInt("HIDE_ICONS", 0) == 1;
 

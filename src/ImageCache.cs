@@ -147,7 +147,11 @@ public class ImageCache : MonoBehaviour {
 
         if (string.IsNullOrEmpty(www.error)) {
             //its important to create and Instantiate a new texture here
-            Texture2D tex = new Texture2D(www.texture.width, www.texture.height, TextureFormat.ARGB32, false);
+            // Each read of www.texture makes a new texture, so it is read once and destroyed once
+            // its size is known.
+            Texture2D downloaded = www.texture;
+            Texture2D tex = new Texture2D(downloaded.width, downloaded.height, TextureFormat.ARGB32, false);
+            Destroy(downloaded);
             www.LoadImageIntoTexture(tex);
             Rect sprite_rect = new Rect(0.0f, 0.0f, tex.width, tex.height);
             Sprite result = Sprite.Create(tex, sprite_rect, new Vector2(0.5f, 0.5f), 100.0f);            
@@ -188,6 +192,9 @@ public class ImageCache : MonoBehaviour {
             } else {
                 Debug.Log("Error Download File: " + www.error);
                 requester.onError("Failed to download file.");
+                // Nothing was saved, so there is no file to read and no second try.
+                www.Dispose();
+                yield break;
             }
 
             www.Dispose();

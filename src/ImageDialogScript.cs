@@ -18,6 +18,8 @@ public class ImageDialogScript : MonoBehaviour
     public RectTransform baseRect;
 
     private bool showing = false;
+    // The download this dialog still wants; an answer for another marker, or after hide, is dropped.
+    private string expectedUrl;
 
     private string BASE_URL = "http://www.chestscreens.example";
     private double maxWidth = 990;
@@ -32,7 +34,8 @@ public class ImageDialogScript : MonoBehaviour
         title.SetText("Loading Screenshot...");
         ((RectTransform)image.transform).sizeDelta = new Vector2(1f, 1f);
 
-        StartCoroutine(downloadDTO(BASE_URL + "/api/screenshots/marker/" +coord.lng + "/" + coord.lat));
+        expectedUrl = BASE_URL + "/api/screenshots/marker/" + coord.lng + "/" + coord.lat;
+        StartCoroutine(downloadDTO(expectedUrl));
         // The tweener only plays the open animation when the dialog is not already shown; a second
         // marker tap while open just reloads the content.
         if (!showing)
@@ -48,12 +51,27 @@ public class ImageDialogScript : MonoBehaviour
         // Restores the collapsed panel size of 1080x320 that assignSprite enlarges.
         baseRect.sizeDelta = new Vector2(1080, 320);
         ((RectTransform)image.transform).sizeDelta = new Vector2(1, 1);
+        releaseSprite();
         image.sprite = null;
+        expectedUrl = null;
         showing = false;
+    }
+
+    /// <summary>
+    /// Destroys the shown screenshot's sprite and texture, which downloadImg made.
+    /// </summary>
+    private void releaseSprite()
+    {
+        if (image.sprite != null)
+        {
+            Destroy(image.sprite.texture);
+            Destroy(image.sprite);
+        }
     }
 
     internal void assignSprite(Sprite spriteToUse, int width, int height)
     {
+        releaseSprite();
         image.sprite = spriteToUse;
         // Images wider than 990 are scaled down keeping aspect ratio, e.g. 1980x1080 becomes
         // factor 0.5, giving 990x540.
@@ -77,6 +95,7 @@ public class ImageDialogScript : MonoBehaviour
     {
         WWW www = new WWW(path);
         yield return www;
+        if (path != expectedUrl) { www.Dispose(); yield break; }
         try
         {
             if (www.error == null || www.error.Length == 0)
@@ -87,7 +106,8 @@ public class ImageDialogScript : MonoBehaviour
                 ChestApiResponse response = getJsonArray<ChestApiResponse>(www.text)[0];
                 Debug.Log("Response URL: " + response.url);
                 // The returned url is a path relative to the same host.
-                StartCoroutine(downloadImg(BASE_URL + response.url));
+                expectedUrl = BASE_URL + response.url;
+                StartCoroutine(downloadImg(expectedUrl));
             }
             else
             {
@@ -108,13 +128,18 @@ public class ImageDialogScript : MonoBehaviour
         Debug.Log("ImgURL: " + path);
         WWW www = new WWW(path);
         yield return www;
+        if (path != expectedUrl) { www.Dispose(); yield break; }
 
         if (www.error == null || www.error.Length == 0)
         {
-            Debug.Log("Width: " + www.texture.width + " - Height: " + www.texture.height);
+            // Each read of www.texture makes a new texture, so it is read once and destroyed once
+            // its size is known.
+            Texture2D downloaded = www.texture;
+            Debug.Log("Width: " + downloaded.width + " - Height: " + downloaded.height);
             // A fresh RGB24 texture without mipmaps receives the pixels, so the sprite drops any
             // alpha channel.
-            Texture2D textureToUse = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGB24, false);
+            Texture2D textureToUse = new Texture2D(downloaded.width, downloaded.height, TextureFormat.RGB24, false);
+            Destroy(downloaded);
             www.LoadImageIntoTexture(textureToUse);
             Rect rect = new Rect(0, 0, textureToUse.width, textureToUse.height);
             Sprite spriteToUse = Sprite.Create(textureToUse, rect, Vector2.one * 0.5f, 100.0f);

@@ -55,9 +55,11 @@ public class MainMenuScript : MonoBehaviour
     public void welcomePvP()
     {
         Analytics.CustomEvent("WelcomeDialog", new Dictionary<string, object> { { "mode", "pvp" } });
-        // Switches the mode to PvP only if the current mode is PvE; from PvP it switches back to
-        // PvE.
-        switchMenu();
+        // Switches the mode to PvP only if the current mode is PvE.
+        if (pveMenu)
+        {
+            switchMenu();
+        }
         welcomeDialogTweener.enabled = true;
     }
 

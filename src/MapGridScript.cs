@@ -50,9 +50,9 @@ public class MapGridScript : MonoBehaviour
 		{
 			GameObject labelObj = Instantiate(mapDividerPrefab) as GameObject;
 			labelObj.transform.SetParent(Dividers.transform, false);
-			// Horizontal dividers reuse the vertical prefab turned 180 degrees and count down from
+			// Horizontal dividers reuse the vertical prefab turned 90 degrees and count down from
 			// the top edge at +1024.
-			labelObj.transform.localRotation = Quaternion.Euler(0, 0, 180);
+			labelObj.transform.localRotation = Quaternion.Euler(0, 0, 90);
 			labelObj.transform.localPosition = new Vector3(0, (horizontalSideStart - dividerSpacing * (y + 1)), 0);
 
 

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Firebase.Auth;
 using Firebase;
+using Firebase.Extensions;
 
 /// <summary>
 /// Supporter-only push alert settings: builds topic toggles, gates them by supporter level and
@@ -139,6 +140,7 @@ public class NotificationPanelScript : MonoBehaviour
         if (llamasOk)
         {
             initFirebase();
+            PlayerPrefs.SetInt(USED_NOTIF_KEY, 1);
         }
         else
         {
@@ -186,8 +188,8 @@ public class NotificationPanelScript : MonoBehaviour
     private void initFirebase()
     {
         FirebaseAuth auth = FirebaseAuth.DefaultInstance;
-        // ContinueWith may run its callback off the main Unity thread.
-        auth.SignInAnonymouslyAsync().ContinueWith(task =>
+        // The callback touches scene objects, so it runs on the main Unity thread.
+        auth.SignInAnonymouslyAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsCanceled)
             {
@@ -235,6 +237,5 @@ public class NotificationPanelScript : MonoBehaviour
         // than once.
         Firebase.Messaging.FirebaseMessaging.TokenReceived += OnTokenReceived;
         Firebase.Messaging.FirebaseMessaging.MessageReceived += OnMessageReceived;
-        PlayerPrefs.SetInt(USED_NOTIF_KEY, 1);
     }
 }

@@ -100,9 +100,8 @@ public class PvPProfileStatsPrefabScript : MonoBehaviour {
 
         userName.SetText(user);
 
-        // Leaderboard entries are tagged "lifetime" whatever their kind, so the mode icons here do
-        // not follow stats.kind.
-        setIcons(stats.platform ?? string.Empty, "lifetime");
+        // The entry's own kind sets the mode icons and what the squad filter matches.
+        setIcons(stats.platform ?? string.Empty, stats.kind);
 
         int top2num = getTop2(stats.kind);
         int top3num = getTop3(stats.kind);

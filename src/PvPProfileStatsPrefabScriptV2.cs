@@ -3,9 +3,8 @@ using UnityEngine;
 using WhiteCat.Tween;
 
 /// <summary>
-/// Same card as PvPProfileStatsPrefabScript without the name and icons. Nothing here assigns kind
-/// or platform, so they stay empty and applyFilter hides the card for any specific squad or
-/// platform filter.
+/// Same card as PvPProfileStatsPrefabScript without the name and icons. Each load stores the raw
+/// kind and the platform that applyFilter compares against, as that card does.
 /// </summary>
 public class PvPProfileStatsPrefabScriptV2 : MonoBehaviour {
     public TextMeshProUGUI wins;
@@ -47,6 +46,8 @@ public class PvPProfileStatsPrefabScriptV2 : MonoBehaviour {
     /// one threshold.
     /// </summary>
     internal void load(SSOLifetimePvPStats lifetime) {
+        platform = lifetime.platform ?? string.Empty;
+        kind = "lifetime";
 
         wins.SetText("<#" + colorStrWin + ">Wins</color>\n" + lifetime.wins);
         top2.SetText("<#" + colorStrTop3 + ">Top 10/5/3</color>\n" + lifetime.second_place);
@@ -102,9 +103,11 @@ public class PvPProfileStatsPrefabScriptV2 : MonoBehaviour {
     }
 
     internal void load(SSOPvPStats stats) {
-        // The formatted kind is unused here. Only the raw stats.kind feeds the thresholds.
+        // The formatted kind is unused here. The raw stats.kind feeds the thresholds and the filter.
         string kind = stats.kind.Substring(0, 1).ToUpper() + stats.kind.Substring(1);
         kind = kind.Replace("_", " ");
+        this.kind = stats.kind;
+        platform = stats.platform ?? string.Empty;
 
         int top2num = getTop2(stats.kind);
         int top3num = getTop3(stats.kind);
@@ -152,8 +155,7 @@ public class PvPProfileStatsPrefabScriptV2 : MonoBehaviour {
     }
 
     /// <summary>
-    /// kind and platform are never set in this class, so with a non-"Any" platform the equality
-    /// fails. Empty kind also fails unless the lowercased squad label is empty.
+    /// The lifetime card has the kind "lifetime", so a specific squad filter hides it.
     /// </summary>
     internal void applyFilter(string squad, string platform) {
         Debug.Log("Applying Filter for: " + kind + " | " + this.platform);

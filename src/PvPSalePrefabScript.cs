@@ -187,6 +187,9 @@ public class PvPSalePrefabScript : MonoBehaviour, ImageCacheRequester {
 
     public void onError(string message) {
         Debug.Log(message);
+        // A failed download shows the tile as before the tap, and another tap tries again.
+        isLoading = false;
+        skinImg.sprite = autoLoad ? SpriteResolver.GetLoading() : SpriteResolver.GetUnknown();
     }
 
     public void SpriteLoaded(Sprite sprite, float width, float height, string loadedUrl) {

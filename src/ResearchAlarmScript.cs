@@ -124,7 +124,9 @@ public class ResearchAlarmScript : MonoBehaviour
         else
         {
             hoursToNotif = baseTimeTo;
-            DateTime notif = DateTime.Now.AddHours(baseTimeTo);
+            // Past the limit already: clamped like a negative offset, so the delay stays positive.
+            if (hoursToNotif < 0) { hoursToNotif = 0.1; }
+            DateTime notif = DateTime.Now.AddHours(hoursToNotif);
             info += "\nNotification will be shown at: " + notif.ToString("H:mm");
         }
 

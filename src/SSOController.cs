@@ -126,8 +126,16 @@ public class SSOController : MonoBehaviour
         // An empty error string is treated like null, since both mean the request succeeded.
         if (www.error == null || www.error.Length == 0)
         {
-            Processjson(www.text, showPopup);
-
+            // A reply that fails to parse must still clear waiting below, or no refresh runs again.
+            try
+            {
+                Processjson(www.text, showPopup);
+            }
+            catch (Exception e)
+            {
+                Debug.Log(e);
+                setLogText("ERROR: " + e.Message);
+            }
         }
         else
             setLogText("ERROR: " + www.error + " | " + www.text);//This is the error message from the server
@@ -432,8 +440,9 @@ public class SSOController : MonoBehaviour
             }
             else
             {
-                // The expiry is read before storm.Sort runs, so the header uses whichever entry
-                // came first in the combined list.
+                // Sorted first, so the header takes its expiry from the same entry as the other
+                // sections do.
+                storm.Sort();
                 DateTime remDate = DateTime.Parse(storm[0].expires_at);
                 TimeSpan remTime = remDate.Subtract(DateTime.Now);
                 string remainingLabel = " (Expires in ";
@@ -443,7 +452,6 @@ public class SSOController : MonoBehaviour
                 string text = location + remainingLabel;
                 GO.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(text);
                 GO.transform.SetParent(stormContent.transform, false);
-                storm.Sort();
                 foreach (SSOAlert mission in storm)
                 {//Here we filter missions
                     if (!stormFilter.isRewardOnName(mission.rewards))

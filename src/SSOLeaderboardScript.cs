@@ -26,6 +26,9 @@ public class SSOLeaderboardScript : MonoBehaviour
 
     private List<LeaderboardEntryScript> entries = new List<LeaderboardEntryScript>();
 
+    // The board last asked for; a reply for an earlier choice is dropped.
+    private string expectedUrl;
+
     public void DDChanged()
     {
         // The fetch coroutine is started before the analytics event, so the request does not wait
@@ -58,15 +61,19 @@ public class SSOLeaderboardScript : MonoBehaviour
         // dropdown texts must stay in step with the service's paths.
         string endUrl = BASEURL + type.ToLower() + "/" + getPlatform(platform) + "/" + getMetric(metric) + ".json";
         print("LBURL: " + endUrl);
+        expectedUrl = endUrl;
         WWW www = new WWW(endUrl);
         yield return www;
+        if (endUrl != expectedUrl) { www.Dispose(); yield break; }
         if (www.error == null || www.error.Length == 0)
         {
             string json = www.text;
-            List<SSOALeaderboardEntry> answer = new List<SSOALeaderboardEntry>(getJsonArray<SSOALeaderboardEntry>(json));
+            // A reply without the array counts as an empty result.
+            List<SSOALeaderboardEntry> answer = new List<SSOALeaderboardEntry>(getJsonArray<SSOALeaderboardEntry>(json) ?? new SSOALeaderboardEntry[0]);
             if (answer.Count == 0)
             {
                 logText.SetText("Empty result, please report.");
+                www.Dispose();
                 yield break;
             }
 
@@ -105,6 +112,7 @@ public class SSOLeaderboardScript : MonoBehaviour
         }
         else
             logText.SetText("ERROR: " + www.error + " | " + www.text);
+        www.Dispose();
     }
 
     /// <summary>

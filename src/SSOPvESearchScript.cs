@@ -36,6 +36,8 @@ public class SSOPvESearchScript : MonoBehaviour
     private List<GameObject> rows = new List<GameObject>();
     private string lastSearch;
     private int retries = 0;
+    // The pending stale-data refresh, which a new search ends.
+    private Coroutine retry;
     private int resUnc = 0;
 
     public ResearchAlarmScript researchScript;
@@ -103,6 +105,7 @@ public class SSOPvESearchScript : MonoBehaviour
             logText.SetText("Input Field Empty...");
             return;
         }
+        if (retry != null) StopCoroutine(retry);
         var eventParams = new Dictionary<string, object>() { { "type", "PvE" } };
         Analytics.CustomEvent("ProfileSearch", eventParams);
         logText.SetText("Retrieving data from Storm Shield One...");
@@ -122,6 +125,7 @@ public class SSOPvESearchScript : MonoBehaviour
             logText.SetText("Input Field Empty...");
             return;
         }
+        if (retry != null) StopCoroutine(retry);
         var eventParams = new Dictionary<string, object>() { { "type", "PvE" } };
         Analytics.CustomEvent("ProfileSearchSilent", eventParams);
         logText.SetText("Retrieving data from Storm Shield One...");
@@ -199,6 +203,7 @@ public class SSOPvESearchScript : MonoBehaviour
             errorHelp.SetActive(true);
             searchButton.SetActive(true);
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -274,7 +279,7 @@ public class SSOPvESearchScript : MonoBehaviour
         // and later retries wait 5 seconds instead of 3.
         if (deserializedProfile.stale)
         {
-            StartCoroutine(getNewValuesTimed(deserializedProfile.username, retries > 0 ? 5 : 3));
+            retry = StartCoroutine(getNewValuesTimed(deserializedProfile.username, retries > 0 ? 5 : 3));
         }
         rowIndex = 0;
         // The first pooled row is the prefab object itself, so the template in the scene holds the
@@ -400,16 +405,17 @@ public class SSOPvESearchScript : MonoBehaviour
             error = true;
         }
         
-        if (error)
-        {
-            logText.SetText("Error processing data(fields may be incorrect), please report.");
-        }
         // A stale profile keeps the search button hidden and leaves the countdown message in place
         // until the refetch finishes.
         if (!deserializedProfile.stale)
         {
             logText.SetText("Profile Loaded: " + deserializedProfile.username);
             searchButton.SetActive(true);
+        }
+        // Set last, so a failure is not hidden behind "Profile Loaded".
+        if (error)
+        {
+            logText.SetText("Error processing data(fields may be incorrect), please report.");
         }
         inFav = false;
         foreach (var o in favOptions)

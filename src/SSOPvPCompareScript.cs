@@ -97,6 +97,7 @@ public class SSOPvPCompareScript : MonoBehaviour
             logText.SetText("ERROR: " + www.error + " | " + www.text);
             enabledSearch(true);            
         }
+        www.Dispose();
     }
 
     IEnumerator getNewValuesTimed(string username, int waitTime, bool player1)

@@ -79,6 +79,7 @@ public class SSOPvPSalesScript : MonoBehaviour
         {
             logText.SetText("ERROR: " + www.error + " | " + www.text);
         }
+        www.Dispose();
         if (!forExpire)
         {
             refreshButton.SetActive(true);
@@ -102,6 +103,7 @@ public class SSOPvPSalesScript : MonoBehaviour
         {
             logText.SetText("ERROR: " + www.error + " | " + www.text);
         }        
+        www.Dispose();
         refreshButton.SetActive(true);
     }
 
@@ -150,8 +152,11 @@ public class SSOPvPSalesScript : MonoBehaviour
         {
 
             Debug.Log(e);
-            // An exception after the groups were created still triggers the full fallback. Because
-            // featured and daily are already set, that fallback only updates expiry.
+            // An exception may come after a group was created, so that group goes first and the
+            // fallback builds the whole list.
+            clearContent();
+            featured = null;
+            daily = null;
             StartCoroutine(getNewValues(false));
         }
         yield return null;
@@ -160,6 +165,11 @@ public class SSOPvPSalesScript : MonoBehaviour
 
     private IEnumerator Processjson(string data, bool forExpire)
     {
+        // A refresh has cleared the groups this expiry fetch was for; the new load makes its own.
+        if (forExpire && (daily == null || featured == null))
+        {
+            yield break;
+        }
         if(!forExpire)
         {
             content.SetActive(false);

@@ -42,6 +42,11 @@ public class SSOPvPSearchScript : MonoBehaviour
 
     private int retries;
 
+    /// <summary>
+    /// The pending stale-data refresh, which a new search ends.
+    /// </summary>
+    private Coroutine retry;
+
     private SSOPvPStatsHolder currentStats;
 
     /// <summary>
@@ -136,7 +141,9 @@ public class SSOPvPSearchScript : MonoBehaviour
             {"type", "PvP" }
         });
 
-        // A new search starts the stale-data retry count again from zero.
+        // A new search ends an earlier profile's pending refresh and starts the stale-data retry
+        // count again from zero.
+        if (retry != null) StopCoroutine(retry);
         retries = 0;
         logText.SetText("Retrieving data from Storm Shield One...");
         // Hidden until the request finishes, so only one search runs at a time. Every finishing
@@ -213,7 +220,18 @@ public class SSOPvPSearchScript : MonoBehaviour
         yield return www;
         if (www.error == null || www.error.Length == 0)
         {
-            Processjson(www.text, searchName);
+            try
+            {
+                Processjson(www.text, searchName);
+            }
+            catch (System.Exception e)
+            {
+                // A reply that is not a profile, such as an error page, must not leave the search
+                // button hidden.
+                Debug.Log(e);
+                logText.SetText("Error response. Try again later.");
+                searchButton.SetActive(true);
+            }
         }
         else
         {
@@ -221,6 +239,7 @@ public class SSOPvPSearchScript : MonoBehaviour
             errorHelp.SetActive(true);
             searchButton.SetActive(true);
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -282,7 +301,7 @@ public class SSOPvPSearchScript : MonoBehaviour
         // Stale data is still shown below, and a delayed refresh is queued: 2 seconds on the first
         // try, 4 on later ones. searchButton stays hidden until fresh data arrives.
         if(profile.stale){
-            StartCoroutine(getNewValuesTimed(profile.username, retries > 0 ? 4 : 2));
+            retry = StartCoroutine(getNewValuesTimed(profile.username, retries > 0 ? 4 : 2));
         }
 
         currentStats = profile.stats;

@@ -27,10 +27,10 @@ public class SalesGroupPrefabScript : MonoBehaviour {
         TimeSpan timeSpan = dt.Subtract(DateTime.Now);
         string expire = "Expires in ";
 
-        // Only Hours and Minutes are read, so days are dropped. Example: 1 day 3 h 20 min shows as
-        // "3 hours, 20 minutes". A time already past gives negative minutes.
-        if (timeSpan.Hours > 0) {
-            expire += timeSpan.Hours + " hours, ";
+        // Whole hours include the days. Example: 1 day 3 h 20 min shows as "27 hours, 20 minutes".
+        // A time already past gives negative minutes.
+        if (timeSpan.TotalHours >= 1) {
+            expire += (int)timeSpan.TotalHours + " hours, ";
         }
         expire += timeSpan.Minutes + " minutes";
 
@@ -88,15 +88,15 @@ public class SalesGroupPrefabScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Same text rule as init: days are ignored and hours are shown only when positive.
+    /// Same text rule as init: days count as hours, and hours are shown only when positive.
     /// </summary>
     public void SetExpire(string expires_at) {
         DateTime dt = DateTime.Parse(expires_at);
         TimeSpan timeSpan = dt.Subtract(DateTime.Now);
         string expire = "Expires in ";
 
-        if (timeSpan.Hours > 0) {
-            expire += timeSpan.Hours + " hours, ";
+        if (timeSpan.TotalHours >= 1) {
+            expire += (int)timeSpan.TotalHours + " hours, ";
         }
         expire += timeSpan.Minutes + " minutes";
         expires.SetText(expire);

@@ -81,7 +81,7 @@ public class SettingsScript : MonoBehaviour
         {
             Screen.autorotateToLandscapeLeft = false;
             Screen.autorotateToLandscapeRight = false;
-            if (Screen.orientation == ScreenOrientation.LandscapeLeft)
+            if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight)
             {
                 //Fix issue where user would enable orient lock and stay in landscape without any prompt
                 Screen.orientation = ScreenOrientation.Portrait;
@@ -91,6 +91,8 @@ public class SettingsScript : MonoBehaviour
         {
             Screen.autorotateToLandscapeLeft = true;
             Screen.autorotateToLandscapeRight = true;
+            // Undoes the fixed portrait that turning the lock on may have set.
+            Screen.orientation = ScreenOrientation.AutoRotation;
 
         }
     }

@@ -46,15 +46,14 @@ class SizeHelper
         //Add Spacing (top and bottom)
         height += contentGroup.padding.vertical;
 
-        //Add every spacing between children
-        height += contentGroup.spacing * childCount;
-
         for (int i = 0; i < childCount; i++)
         {
             Transform child = contentGroup.transform.GetChild(i);
 
             if (child.gameObject.activeSelf)
             {
+                //Add the spacing of every active child
+                height += contentGroup.spacing;
                 height += child.GetComponent<RectTransform>().sizeDelta.y;
             }
         }

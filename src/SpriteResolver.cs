@@ -28,7 +28,7 @@ class SpriteResolver
 	internal static String GetResourceSpriteName(String name)
 	{
 		name = name.Replace("'", string.Empty);
-		name = name.Replace("'", string.Empty);
+		name = name.Replace("’", string.Empty);
 
 		// The aliases are compared after apostrophes are stripped, so a case label must not
 		// contain one.

@@ -23,12 +23,16 @@ public class TrapInfoPanelScript : MonoBehaviour
     private Color selectedColor;
     private int rarityIndex;
 
+    // Colors are set on Awake, so an init before Start already uses them.
+    void Awake()
+    {
+        ColorUtility.TryParseHtmlString("#444444FF", out baseColor);
+        ColorUtility.TryParseHtmlString("#C31A1AFF", out selectedColor);
+    }
+
     // Use this for initialization
     void Start()
     {
-        // Colors are set here, so a rarityClicked before Start uses default colors.
-        ColorUtility.TryParseHtmlString("#444444FF", out baseColor);
-        ColorUtility.TryParseHtmlString("#C31A1AFF", out selectedColor);
         load();
     }
 

@@ -140,10 +140,9 @@ public class UpdateHandler : MonoBehaviour
             remoteV = master.appVersions.android;
         }
 
-        // Versions are compared by removing the dots, so "1.2.3" becomes 123. This only orders
-        // correctly while all versions have the same segment widths.
-        var localVInt = int.Parse(thisV.Replace(".", string.Empty));
-        var remoteVInt = int.Parse(remoteV.Replace(".", string.Empty));
+        // Versions are compared segment by segment, so "1.10.0" is older than "2.0.0".
+        var localVersion = new Version(thisV);
+        var remoteVersion = new Version(remoteV);
         
 
         versionText.SetText("Versions - Latest: " + remoteV + " | This: " + thisV);
@@ -167,7 +166,7 @@ public class UpdateHandler : MonoBehaviour
             }
             
 
-            if(showDialog && remoteVInt > localVInt){
+            if(showDialog && remoteVersion > localVersion){
                 StartCoroutine(getPatchNotes(thisV, remoteV));
             }
         }
@@ -202,10 +201,10 @@ public class UpdateHandler : MonoBehaviour
             if(remoteFV > localFV){
                 Debug.Log("Newer file on server: " + fd.type);
 
-                var minAppVersionRequired = int.Parse(fd.minVersion.Replace(".", string.Empty));
+                var minAppVersionRequired = new Version(fd.minVersion);
 
-                // A newer file can need a newer app. minVersion is compared the same dot-free way.
-                if(minAppVersionRequired > localVInt){
+                // A newer file can need a newer app. minVersion is compared the same way.
+                if(minAppVersionRequired > localVersion){
                     Debug.Log("File requires newer App version");
                     continue;
                 }

@@ -61,9 +61,11 @@ public class UpgradeCalcScript : MonoBehaviour
             return;
         }
 
-        // Throws if the input is not an integer.
-        var current = int.Parse(currentTxt);
-        var goal = int.Parse(goalTxt);
+        int current, goal;
+        if(!int.TryParse(currentTxt, out current) || !int.TryParse(goalTxt, out goal)){
+            infoText.SetText("Make sure the input is correct.");
+            return;
+        }
         var remainingLevels = goal - current;
         
 

@@ -34,12 +34,15 @@ namespace TMPro
 
 		public void Call()
 		{
-			// A handler added during Call is appended to the end and runs in the same pass.
+			// A handler added during Call is appended to the end and runs in the same pass. A
+			// handler that removes itself loses its link to the next one, so that link is kept
+			// first.
 			var current = delegates.First;
 			while (current != null)
 			{
+				var next = current.Next;
 				current.Value.Invoke();
-				current = current.Next;
+				current = current.List != null ? current.Next : next;
 			}
 		}
 	}
@@ -75,8 +78,9 @@ namespace TMPro
 			var current = delegates.First;
 			while (current != null)
 			{
+				var next = current.Next;
 				current.Value.Invoke(a);
-				current = current.Next;
+				current = current.List != null ? current.Next : next;
 			}
 		}
 	}
@@ -109,8 +113,9 @@ namespace TMPro
 			var current = delegates.First;
 			while (current != null)
 			{
+				var next = current.Next;
 				current.Value.Invoke(a, b);
-				current = current.Next;
+				current = current.List != null ? current.Next : next;
 			}
 		}
 	}
@@ -143,8 +148,9 @@ namespace TMPro
 			var current = delegates.First;
 			while (current != null)
 			{
+				var next = current.Next;
 				current.Value.Invoke(a, b, c);
-				current = current.Next;
+				current = current.List != null ? current.Next : next;
 			}
 		}
 	}

@@ -1,5 +1,5 @@
 // Stand-in for Firebase Auth and Messaging: anonymous sign-in gives a local user id at once (the
-// continuation runs on the main thread), a token event follows on the next frame for each token
+// main-thread continuation runs at once), a token event follows on the next frame for each token
 // handler, and topic subscriptions are recorded.
 using System;
 using System.Collections.Generic;
@@ -18,14 +18,13 @@ namespace Firebase.Auth
         public string UserId { get; internal set; }
     }
 
-    /// <summary>A finished task whose continuation runs at once, where the real SDK's may run on another thread.</summary>
+    /// <summary>A finished task.</summary>
     public class SignInTask
     {
         public bool IsCanceled => false;
         public bool IsFaulted => false;
         public AggregateException Exception => null;
         public FirebaseUser Result { get; internal set; }
-        public void ContinueWith(Action<SignInTask> continuation) => continuation(this);
     }
 
     public class FirebaseAuth
@@ -38,6 +37,15 @@ namespace Firebase.Auth
             if (id.Length == 0) PlayerPrefs.SetString("FIREBASE_LOCAL_UID", id = "local-" + Guid.NewGuid().ToString("N").Substring(0, 12));
             return new SignInTask { Result = new FirebaseUser { UserId = id } };
         }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        /// <summary>The task is already finished, and the caller is on the main thread, so the continuation runs at once.</summary>
+        public static void ContinueWithOnMainThread(this Firebase.Auth.SignInTask task, Action<Firebase.Auth.SignInTask> continuation) => continuation(task);
     }
 }
 

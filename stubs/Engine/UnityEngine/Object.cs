@@ -174,6 +174,7 @@ namespace UnityEngine
     {
         internal bool started;
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
         public static void print(object message) => Debug.Log(message);
     }
 
