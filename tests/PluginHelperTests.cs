@@ -45,5 +45,15 @@ public class PluginHelperTests
         action.Remove(a);
         action.Call("2");
         Assert.Equal(new[] { "a1", "b1", "b2" }, calls);
+
+        // A handler that removes itself while called does not stop the ones after it.
+        var once = new FastAction();
+        int after = 0;
+        System.Action self = null;
+        self = () => once.Remove(self);
+        once.Add(self);
+        once.Add(() => after++);
+        once.Call();
+        Assert.Equal(1, after);
     }
 }

@@ -59,6 +59,15 @@ public class PvEOnlineTests
         Assert.Contains("favDD <*- Favorites -*|Ranger Fox>", After(second, "show"));
         Assert.Contains("logText \"Input Field Empty...\"", After(second, "show"));
         Assert.Equal("Ranger Fox", host.Pref("MY_PVE_ACCOUNT"));
+
+        // A profile that fails to parse says so; a new search ends a stale profile's refresh.
+        var fox = File.ReadAllText(Path.Combine(host.WebDir, "api.stormshield.one/pve/stats/Ranger Fox.json"));
+        host.Serve("api.stormshield.one/pve/stats/Grey Elk.json", fox.Replace("Ranger Fox", "Grey Elk").Replace("\"212\"", "\"lots\""));
+        host.Serve("api.stormshield.one/pve/stats/Old Bear.json", fox.Replace("Ranger Fox", "Old Bear").Replace("\"stale\": false", "\"stale\": true"));
+        var third = host.Run("set SSOPvESearchScript.tmpIF Grey Elk", "call SSOPvESearchScript.searchProfile", "set SSOPvESearchScript.tmpIF Old Bear", "call SSOPvESearchScript.searchProfile",
+            "wait 1", "set SSOPvESearchScript.tmpIF Ranger Fox", "call SSOPvESearchScript.searchProfile", "wait 8", "show SSOPvESearchScript");
+        Assert.Contains("~ Canvas/PvEProfile/logText \"Error processing data(fields may be incorrect), please report.\"", third);
+        Assert.Contains("logText \"Profile Loaded: Ranger Fox\"", After(third, "show"));
     }
 
     [Fact]

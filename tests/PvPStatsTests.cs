@@ -26,6 +26,12 @@ public class PvPStatsTests
         var third = host.Run("set SSOPvPSearchScript.tmpIF Idle Cat", "call SSOPvPSearchScript.searchProfile", "show SSOPvPSearchScript", "set SSOPvPSearchScript.tmpIF", "call SSOPvPSearchScript.searchProfile", "show SSOPvPSearchScript");
         Assert.Contains("logText \"No stats found for profile.\"", After(third.Substring(0, third.LastIndexOf("$ set")), "show"));
         Assert.Contains("logText \"Input Field Empty...\"", After(third, "show"));
+
+        // A new search ends the refresh that a stale profile queued.
+        host.Serve("api.stormshield.one/pvp/stats/Old Bear.json", File.ReadAllText(Path.Combine(host.WebDir, "api.stormshield.one/pvp/stats/Swift Hawk.json"))
+            .Replace("Swift Hawk", "Old Bear").Replace("\"stale\": false", "\"stale\": true"));
+        var fourth = host.Run("set SSOPvPSearchScript.tmpIF Old Bear", "call SSOPvPSearchScript.searchProfile", "wait 1", "set SSOPvPSearchScript.tmpIF Night Wolf", "call SSOPvPSearchScript.searchProfile", "wait 8", "show SSOPvPSearchScript");
+        Assert.Contains("logText \"Profile Loaded: Night Wolf\"", After(fourth, "show"));
     }
 
     [Fact]

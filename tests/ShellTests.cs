@@ -32,6 +32,15 @@ public class ShellTests
     }
 
     [Fact]
+    public void VersionsCompareByPartSoTwoDigitPartsAreOlderThanTheNextMajor()
+    {
+        using var host = new HostRun();
+        host.Env["APP_VERSION"] = "1.10.0";
+        Assert.Contains("~ Canvas/UpdateDialog [shown]", host.Run());
+        Assert.Contains("File requires newer App version", host.Errors);
+    }
+
+    [Fact]
     public void WithTheWebDownTheVersionTextSaysTheDescriptorCouldNotLoad()
     {
         using var host = new HostRun();

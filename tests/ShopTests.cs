@@ -5,12 +5,21 @@ using Xunit;
 /// <summary>Jobs 31 to 34: the item shop, cosmetics, PvP weapons and PvP items.</summary>
 public class ShopTests
 {
+    /// <summary>The sales feed with every expiry 27.5 hours from now.</summary>
+    static void ServeSalesExpiringInADayAndMore(HostRun host)
+    {
+        var api = "api.stormshield.one/v2/api.json";
+        host.Serve(api, File.ReadAllText(Path.Combine(host.WebDir, api)).Replace("2099-01-01T12:00:00", System.DateTime.Now.AddHours(27.5).ToString("yyyy-MM-ddTHH:mm:ss")));
+    }
+
     [Fact]
     public void ShopShowsTheGroupsAndATileOpensTheGalleryImageToShare()
     {
         using var host = new HostRun();
+        ServeSalesExpiringInADayAndMore(host);
         var output = host.Run("call SSOPvPSalesScript.show", "call PvPSalePrefabScript#0.clicked", "call QuickImageDialogScript.Share");
         Assert.Contains("+ Canvas/Shop/logText \"Found 4 items for sale.\"", output);
+        Assert.Contains("expires \"Expires in 27 hours, ", output);
         Assert.Contains("+ Canvas/Shop/content/SaleGroup#1/content/SaleTile#1/title \"Happy Hop\"", output);
         Assert.Contains("+ Canvas/Shop/content/SaleGroup/content/SaleTile/skinImg img:sprite 256x256", output);
         Assert.Contains("+ Canvas/QuickImage/image img:sprite 1024x512", output);
@@ -21,10 +30,18 @@ public class ShopTests
     public void WhenTheShopFeedFailsTheSalesFeedIsUsedWithItsImages()
     {
         using var host = new HostRun();
+        ServeSalesExpiringInADayAndMore(host);
+        var shop = File.ReadAllText(Path.Combine(host.WebDir, "fnbr.co/api/shop"));
         host.Serve("fnbr.co/api/shop", "{\"status\":503}");
         var output = host.Run("call SSOPvPSalesScript.show", "show SSOPvPSalesScript");
         Assert.Contains("logText \"Found 2 items for sale.\"", After(output, "show"));
         Assert.Contains("title \"Weekly Cape\"\n          price \"1200\"\n          skinImg img:sprite 300x300", After(output, "show"));
+        Assert.Contains("expires \"Expires in 27 hours, ", After(output, "show"));
+
+        // A shop reply that fails after its first group leaves the whole list to the sales feed.
+        host.Serve("fnbr.co/api/shop", shop.Replace("\"daily\"", "\"none\""));
+        var partial = host.Run("call SSOPvPSalesScript.show", "show SSOPvPSalesScript");
+        Assert.Contains("logText \"Found 2 items for sale.\"", After(partial, "show"));
     }
 
     [Fact]
