@@ -169,10 +169,9 @@ public class SSOController : MonoBehaviour
             TimeSpan llamaTime = llamaDate.Subtract(DateTime.Now);
             string llamatime = "Expires in ";
 
-            // Hours and Minutes are the parts of the span, not totals: 26h 5m shows as "2 hours, 5
-            // minutes", because the day part is dropped.
-            if (llamaTime.Hours > 0)
-                llamatime += (llamaTime.Hours + " hours, ");
+            // Whole hours include the days: 26h 5m shows as "26 hours, 5 minutes".
+            if (llamaTime.TotalHours >= 1)
+                llamatime += ((int)llamaTime.TotalHours + " hours, ");
             llamatime += (llamaTime.Minutes + " minutes");
             llamaExpires.SetText(llamatime);
         }
@@ -291,8 +290,8 @@ public class SSOController : MonoBehaviour
                     DateTime remDate = DateTime.Parse(bundles[0].expires_at);
                     TimeSpan remTime = remDate.Subtract(DateTime.Now);
                     string remainingLabel = " (Expires in ";
-                    if (remTime.Hours > 0)
-                        remainingLabel += (remTime.Hours + " hours, ");
+                    if (remTime.TotalHours >= 1)
+                        remainingLabel += ((int)remTime.TotalHours + " hours, ");
                     remainingLabel += (remTime.Minutes + " minutes)");
                     string text = location + remainingLabel;
                     GO.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(text);
@@ -338,8 +337,8 @@ public class SSOController : MonoBehaviour
                 DateTime remDate = DateTime.Parse(missions[0].expires_at);
                 TimeSpan remTime = remDate.Subtract(DateTime.Now);
                 string remainingLabel = " (Expires in ";
-                if (remTime.Hours > 0)
-                    remainingLabel += (remTime.Hours + " hours, ");
+                if (remTime.TotalHours >= 1)
+                    remainingLabel += ((int)remTime.TotalHours + " hours, ");
                 remainingLabel += (remTime.Minutes + " minutes)");
                 string text = location + remainingLabel;
                 GO.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(text);
@@ -394,8 +393,8 @@ public class SSOController : MonoBehaviour
                 DateTime remDate = DateTime.Parse(general[0].expires_at);
                 TimeSpan remTime = remDate.Subtract(DateTime.Now);
                 string remainingLabel = " (Expires in ";
-                if (remTime.Hours > 0)
-                    remainingLabel += (remTime.Hours + " hours, ");
+                if (remTime.TotalHours >= 1)
+                    remainingLabel += ((int)remTime.TotalHours + " hours, ");
                 remainingLabel += (remTime.Minutes + " minutes)");
                 string text = location + remainingLabel;
                 GO.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(text);
@@ -446,8 +445,8 @@ public class SSOController : MonoBehaviour
                 DateTime remDate = DateTime.Parse(storm[0].expires_at);
                 TimeSpan remTime = remDate.Subtract(DateTime.Now);
                 string remainingLabel = " (Expires in ";
-                if (remTime.Hours > 0)
-                    remainingLabel += (remTime.Hours + " hours, ");
+                if (remTime.TotalHours >= 1)
+                    remainingLabel += ((int)remTime.TotalHours + " hours, ");
                 remainingLabel += (remTime.Minutes + " minutes)");
                 string text = location + remainingLabel;
                 GO.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(text);

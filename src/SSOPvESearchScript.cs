@@ -195,7 +195,18 @@ public class SSOPvESearchScript : MonoBehaviour
         yield return www;
         if ((www.error == null || www.error.Length == 0))
         {
-            Processjson(www.text, searchName);          
+            try
+            {
+                Processjson(www.text, searchName);
+            }
+            catch (System.Exception e)
+            {
+                // A reply that is not a profile, such as an error page, must not leave the search
+                // button hidden.
+                Debug.Log(e);
+                logText.SetText("Error response. Try again later.");
+                searchButton.SetActive(true);
+            }
         }
         else
         {

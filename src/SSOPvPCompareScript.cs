@@ -90,7 +90,18 @@ public class SSOPvPCompareScript : MonoBehaviour
         yield return www;
         if ((www.error == null || www.error.Length == 0))
         {
-            Processjson(www.text, player1);
+            try
+            {
+                Processjson(www.text, player1);
+            }
+            catch (System.Exception e)
+            {
+                // A reply that is not a profile, such as an error page, must not leave the search
+                // buttons hidden.
+                Debug.Log(e);
+                logText.SetText("ERROR: " + e.Message);
+                enabledSearch(true);
+            }
         }
         else
         {
