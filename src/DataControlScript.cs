@@ -108,22 +108,22 @@ public class DataControlScript : MonoBehaviour
 
         // These files are read straight from Resources as bare JSON arrays. They skip the
         // persisted copy and fileVersions, so a download never replaces them.
-        TextAsset resources = (TextAsset)Resources.Load<TextAsset>("Data/resources");
-        List<Resource> resourceList = new List<Resource>(DataControlScript.getJsonArray<Resource>(resources.ToString()));
+        TextAsset resources = Resources.Load<TextAsset>("Data/resources");
+        List<Resource> resourceList = new List<Resource>(getJsonArray<Resource>(resources.ToString()));
 
-        TextAsset ml = (TextAsset)Resources.Load<TextAsset>("Data/mythicleads");
-        mythicLeads = new List<MythicLeadGroup>(DataControlScript.getJsonArray<MythicLeadGroup>(ml.ToString()));
-        TextAsset defenders1 = (TextAsset)Resources.Load<TextAsset>("Data/defenders");
-        defenders = new List<DefenderGroup>(DataControlScript.getJsonArray<DefenderGroup>(defenders1.ToString()));
+        TextAsset ml = Resources.Load<TextAsset>("Data/mythicleads");
+        mythicLeads = new List<MythicLeadGroup>(getJsonArray<MythicLeadGroup>(ml.ToString()));
+        TextAsset defenders1 = Resources.Load<TextAsset>("Data/defenders");
+        defenders = new List<DefenderGroup>(getJsonArray<DefenderGroup>(defenders1.ToString()));
 
         rangedWeapon = loadData<RangedWeaponHolder>("ranged_weapons").singleData;
         meleeWeapons = loadData<MeleeWeaponHolder>("melee_weapons").singleData;
 
-        TextAsset cbrewards = (TextAsset)Resources.Load<TextAsset>("Data/cbrewards");
-        List<CBReward> cbrewardList = new List<CBReward>(DataControlScript.getJsonArray<CBReward>(cbrewards.ToString()));
+        TextAsset cbrewards = Resources.Load<TextAsset>("Data/cbrewards");
+        List<CBReward> cbrewardList = new List<CBReward>(getJsonArray<CBReward>(cbrewards.ToString()));
 
-        TextAsset dailyrewards = (TextAsset)Resources.Load<TextAsset>("Data/dailyrewards");
-        List<DailyReward> drewardList = new List<DailyReward>(DataControlScript.getJsonArray<DailyReward>(dailyrewards.ToString()));
+        TextAsset dailyrewards = Resources.Load<TextAsset>("Data/dailyrewards");
+        List<DailyReward> drewardList = new List<DailyReward>(getJsonArray<DailyReward>(dailyrewards.ToString()));
 
         // Each of these update methods both loads and pushes to its screen, so UpdateData can call
         // it again on its own.
@@ -292,7 +292,7 @@ public class DataControlScript : MonoBehaviour
     private CosmeticsData loadCosmeticsData()
     {
         string fileName = "cosmetics";
-        TextAsset bundledFileString = (TextAsset)Resources.Load<TextAsset>("Data/" + fileName);
+        TextAsset bundledFileString = Resources.Load<TextAsset>("Data/" + fileName);
         CosmeticsData bundledModel = JsonUtility.FromJson<CosmeticsData>(bundledFileString.ToString());
         Debug.Log("Loaded: " + fileName + " from Resources");
         try
@@ -328,7 +328,7 @@ public class DataControlScript : MonoBehaviour
     /// </summary>
     private DataHolder<T> loadData<T>(string fileName, bool log = true)
     {
-        TextAsset bundledFileString = (TextAsset)Resources.Load<TextAsset>("Data/" + fileName);
+        TextAsset bundledFileString = Resources.Load<TextAsset>("Data/" + fileName);
         // A missing bundled asset or malformed bundled JSON throws here, outside the try.
         DataHolder<T> bundledModel = JsonUtility.FromJson<DataHolder<T>>(bundledFileString.ToString());
         try

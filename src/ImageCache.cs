@@ -28,9 +28,9 @@ public class ImageCache : MonoBehaviour {
         var d = new DirectoryInfo(path);
         d.Create();
         long bytes = DirSize(d);
-        double kb = Math.Round(((double)bytes) / 1024, 1);
+        double kb = Math.Round((double)bytes / 1024, 1);
         if (kb > 1024) {
-            double mb = Math.Round(((double)kb) / 1024, 1);
+            double mb = Math.Round(kb / 1024, 1);
             Debug.Log("Cache Size: " + mb + " MB");
             cacheSize.SetText(mb + " MB");
         } else {

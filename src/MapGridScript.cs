@@ -31,13 +31,13 @@ public class MapGridScript : MonoBehaviour
 		int horizontalTopStart = -970;
 		for (int x = 0; x < 26; x++)
         {
-			GameObject labelObj = Instantiate(mapDividerPrefab) as GameObject;
+			GameObject labelObj = Instantiate(mapDividerPrefab);
 			labelObj.transform.SetParent(Dividers.transform, false);
 			// Dividers start at -1024 + 77 = -947, one cell in, so no line is drawn on the left
 			// border.
 			labelObj.transform.localPosition = new Vector3((horizontalSideStart + dividerSpacing * (x + 1)), 0, 0);
 
-			GameObject coordObj = Instantiate(mapCoordLabel) as GameObject;
+			GameObject coordObj = Instantiate(mapCoordLabel);
 			coordObj.GetComponentInChildren<TextMeshProUGUI>().SetText(alfas[x] + "");
 			coordObj.transform.SetParent(CoordsTop.transform, false);
 			coordObj.transform.localPosition = new Vector3((horizontalTopStart + dividerSpacing * x), 0, 0);
@@ -48,7 +48,7 @@ public class MapGridScript : MonoBehaviour
 		horizontalTopStart = 970;
 		for (int y = 0; y < 26; y++)
 		{
-			GameObject labelObj = Instantiate(mapDividerPrefab) as GameObject;
+			GameObject labelObj = Instantiate(mapDividerPrefab);
 			labelObj.transform.SetParent(Dividers.transform, false);
 			// Horizontal dividers reuse the vertical prefab turned 90 degrees and count down from
 			// the top edge at +1024.
@@ -56,7 +56,7 @@ public class MapGridScript : MonoBehaviour
 			labelObj.transform.localPosition = new Vector3(0, (horizontalSideStart - dividerSpacing * (y + 1)), 0);
 
 
-			GameObject coordObj = Instantiate(mapCoordLabel) as GameObject;
+			GameObject coordObj = Instantiate(mapCoordLabel);
 			coordObj.GetComponentInChildren<TextMeshProUGUI>().SetText((y + 1) + "");
 			coordObj.transform.SetParent(CoordsSide.transform, false);
 			coordObj.transform.localPosition = new Vector3(0, (horizontalTopStart - dividerSpacing * y), 0);

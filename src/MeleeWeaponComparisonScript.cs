@@ -94,10 +94,10 @@ public class MeleeWeaponComparisonScript : MonoBehaviour {
         setIngredients(w2.ingredients, w2Ings);
 
         // Offense is a percentage bonus: damage 50 at offense 20 gives 50 * 1.2 = 60.
-        double w1Dmg = w1.damage * (((float)offensePercentage)/100.0f);
-        double w2Dmg = w2.damage * (((float)offensePercentage) / 100.0f);
-        double w1critDmg = w1Dmg * ((((double)100) + w1.critdamage) / ((double)100));
-        double w2critDmg = w2Dmg * ((((double)100) + w2.critdamage) / ((double)100));
+        double w1Dmg = w1.damage * (offensePercentage / 100.0f);
+        double w2Dmg = w2.damage * (offensePercentage / 100.0f);
+        double w1critDmg = w1Dmg * ((100 + w1.critdamage) / 100d);
+        double w2critDmg = w2Dmg * ((100 + w2.critdamage) / 100d);
 
         // Hits are weighted by crit chance out of 100: damage 60, 25% crit, 50% crit damage gives
         // (75*60 + 25*90)/100 = 67.5 average per hit.

@@ -103,7 +103,7 @@ public class ResearchAlarmScript : MonoBehaviour
 
         // Hours to cap, rounded to one decimal. For example, limit 1065 with 0 collected at 54 per
         // hour gives 19.7.
-        double baseTimeTo = Math.Round((double)remainResearch / (double)gen, 1);
+        double baseTimeTo = Math.Round((double)remainResearch / gen, 1);
 
         string info = "Limit will be reached in " + baseTimeTo + " hours.";
 

@@ -101,16 +101,16 @@ public class StormAlertFiltersScript : MonoBehaviour
     {
         switch (zoneName) {
             case "Stonewood":
-                return isZoneOn(StormAlertFiltersScript.FILTER_SW);
+                return isZoneOn(FILTER_SW);
             case "Plankerton":
-                return isZoneOn(StormAlertFiltersScript.FILTER_PL);
+                return isZoneOn(FILTER_PL);
             case "Canny Valley":
-                return isZoneOn(StormAlertFiltersScript.FILTER_CV);
+                return isZoneOn(FILTER_CV);
             case "Twine Peaks":
-                return isZoneOn(StormAlertFiltersScript.FILTER_TP);
+                return isZoneOn(FILTER_TP);
             // Unknown zone names follow the Stonewood filter.
             default:
-                return isZoneOn(StormAlertFiltersScript.FILTER_SW);
+                return isZoneOn(FILTER_SW);
         }
     }
 

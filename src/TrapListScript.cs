@@ -78,7 +78,7 @@ public class TrapListScript : MonoBehaviour
         // of 1290.
         int height = 430;
 
-        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, (float)(height * v));
+        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, height * v);
         content.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
     }
 
@@ -107,7 +107,7 @@ public class TrapListScript : MonoBehaviour
 
         int height = 430;
 
-        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, (float)(height * traps.Count));
+        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, height * traps.Count);
         content.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
     }
 

@@ -138,8 +138,8 @@ public class WeaponComparisonScript : MonoBehaviour
 		double avgHit2 = (noCrit2 + yesCrit2) / 100d;
 
 		// Shots per magazine. A zero ammo cost or fire rate gives infinity, not an exception.
-		double bulletsPerReload1 = (double)w1.magSize / (double)w1.ammoConsumption;
-		double bulletsPerReload2 = (double)w2.magSize / (double)w2.ammoConsumption;
+		double bulletsPerReload1 = (double)w1.magSize / w1.ammoConsumption;
+		double bulletsPerReload2 = (double)w2.magSize / w2.ammoConsumption;
 
 		double timeToEmpty1 = bulletsPerReload1 / w1.fireRate;
 		double timeToEmpty2 = bulletsPerReload2 / w2.fireRate;
