@@ -369,8 +369,7 @@ public class DataControlScript : MonoBehaviour
 
     private List<T> getListFromTextAsset<T>(String fileName, bool log = true)
     {
-        DataHolder<T> data = loadData<T>(fileName, log);
-        return data.data;
+        return loadData<T>(fileName, log).data;
     }
 
 
@@ -456,9 +455,7 @@ public class DataControlScript : MonoBehaviour
         String tempSupporter = IAPControllerScript.isTempSupporter() ? "t" : String.Empty;
         // For example, "A-1.2.3-2t" means Android, app version 1.2.3, supporter level 2, temporary
         // supporter.
-        string code = platformCode + "-" + versionCode + "-" + supporterLevel + tempSupporter;
-
-        return code;
+        return platformCode + "-" + versionCode + "-" + supporterLevel + tempSupporter;
     }
 
     private string MyEscapeURL(string url)

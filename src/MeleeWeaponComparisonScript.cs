@@ -67,8 +67,7 @@ public class MeleeWeaponComparisonScript : MonoBehaviour {
     {
         try
         {
-            int result = int.Parse(offenseInput.text.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture);
-            return result;
+            return int.Parse(offenseInput.text.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture);
         } catch (Exception)
         {
         }

@@ -68,8 +68,7 @@ public class MonsterViewControl : TitledTextViewControl
         int estRows = infoText.Length / 60;
         string[] rows = infoText.Split('\n');
         Debug.Log("R: " + rows.Length + " ER:" + estRows);
-        int textHeight = System.Math.Max(80 * (System.Math.Max(estRows, rows.Length)), 160);
-        return textHeight;
+        return System.Math.Max(80 * (System.Math.Max(estRows, rows.Length)), 160);
     }
 
     public override void load(int index, List<TitledText> texts)

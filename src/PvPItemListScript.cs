@@ -119,7 +119,6 @@ public class PvPItemListScript : MonoBehaviour
         Debug.Log("R: "+lines.Length + " ER:"+extraRows);
         // 90 per row, taking the larger of explicit lines and rows of 60 characters, and at least
         // 180; e.g. 250 characters on one line give 4 rows, so 360.
-        int val = System.Math.Max(90 * System.Math.Max(extraRows,lines.Length), 180);
-        return val;
+        return System.Math.Max(90 * System.Math.Max(extraRows,lines.Length), 180);
     }
 }

@@ -66,13 +66,11 @@ public class SSOPvESearchScript : MonoBehaviour
     {
         favDD.ClearOptions();
         favOptions = new List<Dropdown.OptionData>();
-        var r = new Dropdown.OptionData("- Favorites -");
-        favOptions.Add(r);
+        favOptions.Add(new Dropdown.OptionData("- Favorites -"));
         var favs = loadFavorites();
         foreach (var f in favs)
         {
-            var dat = new Dropdown.OptionData(f);
-            favOptions.Add(dat);
+            favOptions.Add(new Dropdown.OptionData(f));
         }
         favDD.AddOptions(favOptions);
         favDD.value = 0;

@@ -301,8 +301,7 @@ public class UpdateHandler : MonoBehaviour
 
         if (www.error == null || www.error.Length == 0)
         {
-            string text = www.text;
-            updateDialogScript.ShowDialog(version, latestVersion, text);
+            updateDialogScript.ShowDialog(version, latestVersion, www.text);
         }
         else //no internet connection 
         {

@@ -82,9 +82,7 @@ public class WeaponComparisonScript : MonoBehaviour
     {
 		try
 		{
-			int i = int.Parse(offenseInput.text.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture);
-			return i;
-
+			return int.Parse(offenseInput.text.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture);
 		} catch (Exception) { }
 		return 0;
 	}
