@@ -44,10 +44,6 @@ public class DataControlScript : MonoBehaviour
     private List<DefenderGroup> defenders;
     private RangedWeaponHolder rangedWeapon;
     private MeleeWeaponHolder meleeWeapons;
-    /// <summary>
-    /// Static and never assigned in this class.
-    /// </summary>
-    private static Dictionary<string, int> gk;
 
     /// <summary>
     /// Order matters: heroes and event names must be loaded before perks and event links are

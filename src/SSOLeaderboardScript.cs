@@ -22,8 +22,6 @@ public class SSOLeaderboardScript : MonoBehaviour
 
     private string BASEURL = "http://api.stormshield.one/pvp/";
 
-    private static Dictionary<string, int> gu;
-
     private List<LeaderboardEntryScript> entries = new List<LeaderboardEntryScript>();
 
     // The board last asked for; a reply for an earlier choice is dropped.
