@@ -7,8 +7,6 @@ using TMPro;
 /// </summary>
 public class CBStatusBarScript : MonoBehaviour
 {
-    public CBStatusBarScript(){}
-
     public GameObject cbItemPrefab;
     public GameObject content;
 

@@ -11,10 +11,6 @@ public class LoadingScript : MonoBehaviour
     
     private AsyncOperation async;
 
-    public LoadingScript()
-    {
-    }
-
     private void Start()
     {
         StartCoroutine(LoadMainScene());
