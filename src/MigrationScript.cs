@@ -137,12 +137,12 @@ public class MigrationScript : MonoBehaviour
     private void migration2()
     {
         //Semi-Auto Handgun Rename
-        string oldKO = "WEAPON_Semi-Auto Handgun_OWNED";
-        string oldDO = "WEAPON_Semi-Auto Pistol_OWNED";
-        string oldK = "WEAPON_Semi-Auto Handgun_BOOKED";
-        string oldD = "WEAPON_Semi-Auto Pistol_BOOKED";
-        PlayerPrefs.SetInt(oldKO, PlayerPrefs.GetInt(oldDO, 0));
-        PlayerPrefs.SetInt(oldK, PlayerPrefs.GetInt(oldD, 0));
+        string handgunOwnedKey = "WEAPON_Semi-Auto Handgun_OWNED";
+        string pistolOwnedKey = "WEAPON_Semi-Auto Pistol_OWNED";
+        string handgunBookedKey = "WEAPON_Semi-Auto Handgun_BOOKED";
+        string pistolBookedKey = "WEAPON_Semi-Auto Pistol_BOOKED";
+        PlayerPrefs.SetInt(handgunOwnedKey, PlayerPrefs.GetInt(pistolOwnedKey, 0));
+        PlayerPrefs.SetInt(handgunBookedKey, PlayerPrefs.GetInt(pistolBookedKey, 0));
         PlayerPrefs.SetInt(PK_MIG_2, 1);
     }
 
@@ -162,17 +162,17 @@ public class MigrationScript : MonoBehaviour
 
                 foreach(int rarity in subClass.rarities)
                 {
-                    int belowType67Owned = PlayerPrefs.GetInt(subClass.name + "_R-" + rarity + "_OWNED", 0);
-                    int belowType67Booked = PlayerPrefs.GetInt(subClass.name + "_R-" + rarity + "_BOOKED", 0);
+                    int ownedOld = PlayerPrefs.GetInt(subClass.name + "_R-" + rarity + "_OWNED", 0);
+                    int bookedOld = PlayerPrefs.GetInt(subClass.name + "_R-" + rarity + "_BOOKED", 0);
 
-                    if(belowType67Owned == 1)
+                    if(ownedOld == 1)
                     {
                         PlayerPrefs.SetInt(subClass.name + "-" + subClass.heroName + "_R-" + rarity + "_OWNED", 1);
                         PlayerPrefs.SetInt(subClass.name + "_R-" + rarity + "_OWNED", 0);
                         entries++;
                     }
 
-                    if(belowType67Booked == 1)
+                    if(bookedOld == 1)
                     {
                         PlayerPrefs.SetInt(subClass.name + "-" + subClass.heroName + "_R-" + rarity + "_BOOKED", 1);
                         PlayerPrefs.SetInt(subClass.name + "_R-" + rarity + "_BOOKED", 0);
