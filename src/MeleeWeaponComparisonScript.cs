@@ -84,10 +84,10 @@ public class MeleeWeaponComparisonScript : MonoBehaviour {
         int offensePercentage = 100 + offense;
 
         w1rarityBG.color = ColorResolveScript.getColorForRarity(w1.rarity);
-        t(w1Name, w1.name);
+        setText(w1Name, w1.name);
 
         w2rarityBG.color = ColorResolveScript.getColorForRarity(w2.rarity);
-        t(w2Name, w2.name);
+        setText(w2Name, w2.name);
 
         setIngredients(w1.ingredients, w1Ings);
         setIngredients(w2.ingredients, w2Ings);
@@ -147,20 +147,20 @@ public class MeleeWeaponComparisonScript : MonoBehaviour {
     /// Row children by index: 0 and 4 the stat name, 1 weapon 1's value, 2 the difference, 3 weapon
     /// 2's value.
     /// </summary>
-    private void stat(string statName, GameObject statDmg, double value1, double value2)
+    private void stat(string statName, GameObject statRow, double value1, double value2)
     {
         double valRound1 = System.Math.Round(value1, 1);
         double valRound2 = System.Math.Round(value2, 1);
-        statDmg.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(statName);
-        statDmg.transform.GetChild(4).GetComponent<TextMeshProUGUI>().SetText(statName);
+        statRow.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(statName);
+        statRow.transform.GetChild(4).GetComponent<TextMeshProUGUI>().SetText(statName);
         bool isCrit = statName.Contains("Crit");
-        statDmg.transform.GetChild(1).GetComponent<TextMeshProUGUI>().SetText(valRound1 + (isCrit ? "%" : string.Empty));
+        statRow.transform.GetChild(1).GetComponent<TextMeshProUGUI>().SetText(valRound1 + (isCrit ? "%" : string.Empty));
         // The difference uses the rounded values so it matches the two numbers shown.
         double diff = System.Math.Round((valRound2 - valRound1), 2);
         bool colorGreen = (diff > 0);
-        TextMeshProUGUI valDmg = statDmg.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
+        TextMeshProUGUI valDmg = statRow.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
         valDmg.SetText((colorGreen ? "+" : string.Empty) + diff + (isCrit ? "%" : string.Empty));
-        statDmg.transform.GetChild(3).GetComponent<TextMeshProUGUI>().SetText(valRound2 + (isCrit ? "%" : string.Empty));
+        statRow.transform.GetChild(3).GetComponent<TextMeshProUGUI>().SetText(valRound2 + (isCrit ? "%" : string.Empty));
 
         if (diff == 0)
         {
@@ -176,12 +176,12 @@ public class MeleeWeaponComparisonScript : MonoBehaviour {
         }
     }
 
-    private void t(TextMeshProUGUI text, int value)
+    private void setText(TextMeshProUGUI text, int value)
     {
         text.SetText(value + string.Empty);
     }
 
-    private void t(TextMeshProUGUI text, string value)
+    private void setText(TextMeshProUGUI text, string value)
     {
         text.SetText(value);
     }

@@ -228,10 +228,10 @@ public class PvPWeaponListScript : MonoBehaviour
         }
 
         w1rarityBG.color = ColorResolveScript.getColorForRarity(w1.rarity);
-        t(w1Name, w1.name);
+        setText(w1Name, w1.name);
 
         w2rarityBG.color = ColorResolveScript.getColorForRarity(w2.rarity);
-        t(w2Name, w2.name);
+        setText(w2Name, w2.name);
 
         double dmg1 = w1.damage;
         double dmg2 = w2.damage;
@@ -267,13 +267,13 @@ public class PvPWeaponListScript : MonoBehaviour
         // makes the emptying time infinite and the result 0.
         double magsize1 = w1.magSize;
         double magsize2 = w2.magSize;
-        double dps1 = (magsize1 / w1.fireRate);
-        double dps2 = (magsize2 / w2.fireRate);
+        double timeToEmpty1 = (magsize1 / w1.fireRate);
+        double timeToEmpty2 = (magsize2 / w2.fireRate);
         double fullDmg1 = magsize1 * dmg1;
         double fullDmg2 = magsize2 * dmg2;
 
-        double effectiveDPS1 = fullDmg1 / (dps1 + w1.reload);
-        double effectiveDPS2 = fullDmg2 / (dps2 + w2.reload);
+        double effectiveDPS1 = fullDmg1 / (timeToEmpty1 + w1.reload);
+        double effectiveDPS2 = fullDmg2 / (timeToEmpty2 + w2.reload);
         stat("Effective DPS", statEffectiveDPS, effectiveDPS1, effectiveDPS2);
     }
 
@@ -281,7 +281,7 @@ public class PvPWeaponListScript : MonoBehaviour
     /// The GameObject must have at least five children with TextMeshProUGUI components: 0 and 4 the
     /// label, 1 slot 1 value, 2 difference, 3 slot 2 value.
     /// </summary>
-    private void stat(string statName, GameObject statDmg, double value1, double value2, bool lowIsGood = false, bool isPercent = false)
+    private void stat(string statName, GameObject statRow, double value1, double value2, bool lowIsGood = false, bool isPercent = false)
     {
         // Rounding happens before the percent scaling, so percent values show at most
         // whole-percent precision, e.g. 0.256 becomes 0.26 and then 26%.
@@ -294,17 +294,17 @@ public class PvPWeaponListScript : MonoBehaviour
             val2 = val2 * 100;
         }
 
-        statDmg.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(statName);
-        statDmg.transform.GetChild(4).GetComponent<TextMeshProUGUI>().SetText(statName);
-        statDmg.transform.GetChild(1).GetComponent<TextMeshProUGUI>().SetText(val1.ToString() + (isPercent ? "%" : string.Empty));
+        statRow.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(statName);
+        statRow.transform.GetChild(4).GetComponent<TextMeshProUGUI>().SetText(statName);
+        statRow.transform.GetChild(1).GetComponent<TextMeshProUGUI>().SetText(val1.ToString() + (isPercent ? "%" : string.Empty));
 
         // Rounded again because subtracting two rounded doubles can leave tiny binary remainders
         // such as 0.1 - 0.3.
         double diff = Math.Round(val2 - val1, 2);
         bool greater = diff > 0;
-        TextMeshProUGUI text = statDmg.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
+        TextMeshProUGUI text = statRow.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
         text.SetText((greater ? "+" : string.Empty) + diff.ToString() + (isPercent ? "%" : string.Empty));
-        statDmg.transform.GetChild(3).GetComponent<TextMeshProUGUI>().SetText(val2.ToString() + (isPercent ? "%" : string.Empty));
+        statRow.transform.GetChild(3).GetComponent<TextMeshProUGUI>().SetText(val2.ToString() + (isPercent ? "%" : string.Empty));
 
         // For Range, when slot 1's raw value is exactly 1 the colour direction is flipped; the
         // shown difference text was already set and is not affected.
@@ -371,12 +371,12 @@ public class PvPWeaponListScript : MonoBehaviour
         wepCat2.AddOptions(categoryOptions);
     }
 
-    private void t(TextMeshProUGUI text, int value)
+    private void setText(TextMeshProUGUI text, int value)
     {
         text.SetText(value.ToString());
     }
 
-    private void t(TextMeshProUGUI text, string value)
+    private void setText(TextMeshProUGUI text, string value)
     {
         text.SetText(value);
     }

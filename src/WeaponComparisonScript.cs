@@ -97,10 +97,10 @@ public class WeaponComparisonScript : MonoBehaviour
 
 		//basic stats
 		w1rarityBG.color = ColorResolveScript.getColorForRarity(w1.rarity);
-		t(w1Name, w1.name);
+		setText(w1Name, w1.name);
 
 		w2rarityBG.color = ColorResolveScript.getColorForRarity(w2.rarity);
-		t(w2Name, w2.name);
+		setText(w2Name, w2.name);
 
 		if (IconRemovalScript.hideIcons)
         {
@@ -120,8 +120,8 @@ public class WeaponComparisonScript : MonoBehaviour
 		double damage1 = w1.damage * (totalPercent / 100f);
 		double damage2 = w2.damage * (totalPercent / 100f);
 
-		double critMult1 = damage1 * ((100 + w1.critdamage) / 100d);
-		double critMult2 = damage2 * ((100 + w2.critdamage) / 100d);
+		double critDamage1 = damage1 * ((100 + w1.critdamage) / 100d);
+		double critDamage2 = damage2 * ((100 + w2.critdamage) / 100d);
 
 		// critchance is a percentage, so these add up to a weighted hit times 100. For example,
 		// with 120 damage, 10% crit chance and 50% crit damage: 90*120 + 10*180 = 12600, an
@@ -129,8 +129,8 @@ public class WeaponComparisonScript : MonoBehaviour
 		double noCrit1 = (100 - w1.critchance) * damage1;
 		double noCrit2 = (100 - w2.critchance) * damage2;
 
-		double yesCrit1 = w1.critchance * critMult1;
-		double yesCrit2 = w2.critchance * critMult2;
+		double yesCrit1 = w1.critchance * critDamage1;
+		double yesCrit2 = w2.critchance * critDamage2;
 
 		double avgHit1 = (noCrit1 + yesCrit1) / 100d;
 		double avgHit2 = (noCrit2 + yesCrit2) / 100d;
@@ -192,11 +192,11 @@ public class WeaponComparisonScript : MonoBehaviour
 	/// The row's children are expected in this order: 0 and 4 name, 1 first value, 2 difference, 3
 	/// second value.
 	/// </summary>
-	private void stat(String statName, GameObject statDmg, double value1, double value2, bool highIsGood = true)
+	private void stat(String statName, GameObject statRow, double value1, double value2, bool highIsGood = true)
 	{
 		//Name
-		statDmg.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(statName);
-		statDmg.transform.GetChild(4).GetComponent<TextMeshProUGUI>().SetText(statName);
+		statRow.transform.GetChild(0).GetComponent<TextMeshProUGUI>().SetText(statName);
+		statRow.transform.GetChild(4).GetComponent<TextMeshProUGUI>().SetText(statName);
 
 		//Value1
 		double value1d = Math.Round(value1, 1);
@@ -206,14 +206,14 @@ public class WeaponComparisonScript : MonoBehaviour
 		// formatting.
 		bool isCritOrHS = statName.Contains("Crit") || statName.Contains("Headshot");
 
-		statDmg.transform.GetChild(1).GetComponent<TextMeshProUGUI>().SetText(value1d.ToString() + (isCritOrHS ? "%" : string.Empty));
+		statRow.transform.GetChild(1).GetComponent<TextMeshProUGUI>().SetText(value1d.ToString() + (isCritOrHS ? "%" : string.Empty));
 
 		//value2
 		double diff = Math.Round(value2d - value1d, 2);
 		bool isPositive = diff > 0;
-		TextMeshProUGUI statText = statDmg.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
+		TextMeshProUGUI statText = statRow.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
 		statText.SetText((isPositive ? "+" : string.Empty) + diff.ToString() + (isCritOrHS ? "%" : string.Empty));
-		statDmg.transform.GetChild(3).GetComponent<TextMeshProUGUI>().SetText(value2d.ToString() + (isCritOrHS ? "%" : string.Empty));
+		statRow.transform.GetChild(3).GetComponent<TextMeshProUGUI>().SetText(value2d.ToString() + (isCritOrHS ? "%" : string.Empty));
 
 		// The ammo cost difference is still displayed, but it is always coloured white. This comes
 		// after the text is set so the number still shows.
@@ -230,12 +230,12 @@ public class WeaponComparisonScript : MonoBehaviour
         }
 	}
 
-	private void t(TextMeshProUGUI text, int value)
+	private void setText(TextMeshProUGUI text, int value)
     {
 		text.SetText(value.ToString());
 	}
 
-	private void t(TextMeshProUGUI text, String value)
+	private void setText(TextMeshProUGUI text, String value)
 	{
 		text.SetText(value);
 	}
