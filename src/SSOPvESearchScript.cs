@@ -83,13 +83,13 @@ public class SSOPvESearchScript : MonoBehaviour
     /// </summary>
     private List<string> loadFavorites()
     {
-        var test = PlayerPrefs.GetString(FAV_KEY, string.Empty);
-        if (test.Length==0)
+        var jsonStr = PlayerPrefs.GetString(FAV_KEY, string.Empty);
+        if (jsonStr.Length==0)
         {
             return new List<string>();
         }
-        PvPFavHolder deserializedProfile = JsonUtility.FromJson<PvPFavHolder>(test);
-        return deserializedProfile.favorites;
+        PvPFavHolder favHolder = JsonUtility.FromJson<PvPFavHolder>(jsonStr);
+        return favHolder.favorites;
     }
 
     public void searchProfile()

@@ -178,9 +178,9 @@ public class SSOPvPCompareScript : MonoBehaviour
         {
             logText.SetText(profile1.username + " vs " + profile2.username);
             int elements = 0;
-            var hReference = Instantiate(pvpCompareStatsPrefab);
-            hReference.GetComponent<PvPCompareProfilePrefabScript>().load(profile1.stats.lifetime, profile1.username, profile2.stats.lifetime, profile2.username);            
-            hReference.transform.SetParent(statsContent.transform, false);
+            var lifetimeCard = Instantiate(pvpCompareStatsPrefab);
+            lifetimeCard.GetComponent<PvPCompareProfilePrefabScript>().load(profile1.stats.lifetime, profile1.username, profile2.stats.lifetime, profile2.username);            
+            lifetimeCard.transform.SetParent(statsContent.transform, false);
             elements++;
             // Sorting relies on the category type's own comparison. It reorders the stored lists
             // in place.
@@ -193,18 +193,18 @@ public class SSOPvPCompareScript : MonoBehaviour
                 foreach (var ss2 in profile2.stats.categories)
                 {
                     if (ss1.kind.Equals(ss2.kind) && ss1.platform.Equals(ss2.platform)) {
-                        var pcObject = Instantiate(pvpCompareStatsPrefab);
-                        pcObject.GetComponent<PvPCompareProfilePrefabScript>().load(ss1, profile1.username, ss2, profile2.username);
-                        pcObject.transform.SetParent(statsContent.transform, false);
+                        var categoryCard = Instantiate(pvpCompareStatsPrefab);
+                        categoryCard.GetComponent<PvPCompareProfilePrefabScript>().load(ss1, profile1.username, ss2, profile2.username);
+                        categoryCard.transform.SetParent(statsContent.transform, false);
                         elements++;
                     }
                 }
             }
             
-            int compareOBJ = 850;     
+            int cardHeight = 850;     
             // Each card takes 850 units plus a 500 base. For example, 1 lifetime card and 3
             // matched categories give 500 + 850 × 4 = 3900.
-            statsContent.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 500 + compareOBJ*elements);
+            statsContent.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 500 + cardHeight*elements);
             statsContent.transform.parent.GetComponent<RectTransform>().anchoredPosition= new Vector2(0, 0);
             
         }

@@ -387,12 +387,12 @@ public class SSOPvPSearchScript : MonoBehaviour
     /// disables all of them and hides the filter panel.
     /// </summary>
     private void setupFiltering(List<SSOPvPStats> stats){
-        var s = false;
-        var d = false;
-        var q = false;
-        var p = false;
-        var x = false;
-        var ps = false;
+        var hasSolo = false;
+        var hasDuo = false;
+        var hasSquads = false;
+        var hasPC = false;
+        var hasXB = false;
+        var hasPS = false;
 
         if(stats != null){
 
@@ -402,33 +402,33 @@ public class SSOPvPSearchScript : MonoBehaviour
                 // Kind uses Contains, so longer kind names also match. Platform needs an exact
                 // match.
                 if(kind.Contains("solo")){
-                    s = true;
+                    hasSolo = true;
                 }
 
                 if(kind.Contains("duos")){
-                    d = true;
+                    hasDuo = true;
                 }
 
                 if(kind.Contains("squads")){
-                    q = true;
+                    hasSquads = true;
                 }
 
                 if(platform.Equals("pc")){
-                    p = true;
+                    hasPC = true;
                 }
 
                 if(platform.Equals("ps4")){
-                    ps = true;
+                    hasPS = true;
                 }
 
                 if(platform.Equals("xb1")){
-                    x = true;
+                    hasXB = true;
                 }
             }
         }
 
 
-        filter.reset(s, d, q, p, x, ps);
+        filter.reset(hasSolo, hasDuo, hasSquads, hasPC, hasXB, hasPS);
 
 
 
