@@ -9,17 +9,17 @@ public class AutoCompletePrefabScript : MonoBehaviour {
 
     public TextMeshProUGUI text;
     AutoCompleteScript parent;
-    string t;
+    string suggestion;
 
     public void init(string text, AutoCompleteScript parent)
     {
-        t = text;
-        this.text.SetText(t);
+        suggestion = text;
+        this.text.SetText(suggestion);
         this.parent = parent;
     }
 
     public void clicked()
     {
-        parent.ItemSelected(t);
+        parent.ItemSelected(suggestion);
     }
 }

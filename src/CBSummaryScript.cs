@@ -139,9 +139,9 @@ public class CBSummaryScript : MonoBehaviour
 
         RectTransform scrollTransform = eventRowContent.transform.parent.GetComponent<RectTransform>();
         // The height is for all rows plus 100 units of extra space.
-        float height_per_cell = SizeHelper.CalculateHeight(eventRowPrefab, eventRows.Values.Count, eventRowContent, 100.0f) + 100.0f;
+        float scrollHeight = SizeHelper.CalculateHeight(eventRowPrefab, eventRows.Values.Count, eventRowContent, 100.0f) + 100.0f;
         
-        scrollTransform.sizeDelta = new Vector2(scrollTransform.sizeDelta.x, height_per_cell);
+        scrollTransform.sizeDelta = new Vector2(scrollTransform.sizeDelta.x, scrollHeight);
     }
 
     private void summarizeWeapons()

@@ -109,8 +109,8 @@ public class DataControlScript : MonoBehaviour
 
         TextAsset ml = Resources.Load<TextAsset>("Data/mythicleads");
         mythicLeads = new List<MythicLeadGroup>(getJsonArray<MythicLeadGroup>(ml.ToString()));
-        TextAsset defenders1 = Resources.Load<TextAsset>("Data/defenders");
-        defenders = new List<DefenderGroup>(getJsonArray<DefenderGroup>(defenders1.ToString()));
+        TextAsset defendersAsset = Resources.Load<TextAsset>("Data/defenders");
+        defenders = new List<DefenderGroup>(getJsonArray<DefenderGroup>(defendersAsset.ToString()));
 
         rangedWeapon = loadData<RangedWeaponHolder>("ranged_weapons").singleData;
         meleeWeapons = loadData<MeleeWeaponHolder>("melee_weapons").singleData;
@@ -437,8 +437,8 @@ public class DataControlScript : MonoBehaviour
     public void SendEmail()
     {
         string email = "feedback@companion-dev.example";
-        string iV = generateSubjectCode();
-        string subject = MyEscapeURL("Feedback - Fortnite Companion (" + iV + ")");
+        string subjectCode = generateSubjectCode();
+        string subject = MyEscapeURL("Feedback - Fortnite Companion (" + subjectCode + ")");
         Application.OpenURL("mailto:" + email + "?subject=" + subject);
     }
 

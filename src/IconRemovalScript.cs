@@ -38,10 +38,10 @@ public class IconRemovalScript : MonoBehaviour
 
         hideIcons = PlayerPrefs.GetInt("HIDE_ICONS", 0) == 1;
 
-        int l = PlayerPrefs.GetInt("RATE_LAUNCHES", 0);
-        int il = PlayerPrefs.GetInt("ICONS_LAUNCHES", -1);
-        Debug.Log("Launches: " + l + "   IL: " + il);
-        if (il > 0 && l > il) {
+        int launches = PlayerPrefs.GetInt("RATE_LAUNCHES", 0);
+        int iconsLaunches = PlayerPrefs.GetInt("ICONS_LAUNCHES", -1);
+        Debug.Log("Launches: " + launches + "   IL: " + iconsLaunches);
+        if (iconsLaunches > 0 && launches > iconsLaunches) {
             hideIcons = false;
         }
 

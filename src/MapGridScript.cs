@@ -31,11 +31,11 @@ public class MapGridScript : MonoBehaviour
 		int horizontalTopStart = -970;
 		for (int x = 0; x < 26; x++)
         {
-			GameObject labelObj = Instantiate(mapDividerPrefab);
-			labelObj.transform.SetParent(Dividers.transform, false);
+			GameObject dividerObj = Instantiate(mapDividerPrefab);
+			dividerObj.transform.SetParent(Dividers.transform, false);
 			// Dividers start at -1024 + 77 = -947, one cell in, so no line is drawn on the left
 			// border.
-			labelObj.transform.localPosition = new Vector3((horizontalSideStart + dividerSpacing * (x + 1)), 0, 0);
+			dividerObj.transform.localPosition = new Vector3((horizontalSideStart + dividerSpacing * (x + 1)), 0, 0);
 
 			GameObject coordObj = Instantiate(mapCoordLabel);
 			coordObj.GetComponentInChildren<TextMeshProUGUI>().SetText(alfas[x] + "");
@@ -48,12 +48,12 @@ public class MapGridScript : MonoBehaviour
 		horizontalTopStart = 970;
 		for (int y = 0; y < 26; y++)
 		{
-			GameObject labelObj = Instantiate(mapDividerPrefab);
-			labelObj.transform.SetParent(Dividers.transform, false);
+			GameObject dividerObj = Instantiate(mapDividerPrefab);
+			dividerObj.transform.SetParent(Dividers.transform, false);
 			// Horizontal dividers reuse the vertical prefab turned 90 degrees and count down from
 			// the top edge at +1024.
-			labelObj.transform.localRotation = Quaternion.Euler(0, 0, 90);
-			labelObj.transform.localPosition = new Vector3(0, (horizontalSideStart - dividerSpacing * (y + 1)), 0);
+			dividerObj.transform.localRotation = Quaternion.Euler(0, 0, 90);
+			dividerObj.transform.localPosition = new Vector3(0, (horizontalSideStart - dividerSpacing * (y + 1)), 0);
 
 
 			GameObject coordObj = Instantiate(mapCoordLabel);

@@ -31,7 +31,7 @@ public class MyWeaponsMiniListScript : MonoBehaviour
         }
         title.SetText(titleStr);
         clearMyWeps();
-        int verticalSpace = 0;
+        int weaponCount = 0;
         foreach(BaseWeapon bw in weapons)
         {
             if(bw.unique)
@@ -41,12 +41,11 @@ public class MyWeaponsMiniListScript : MonoBehaviour
             GameObject go = Instantiate(weaponBookPrefab);
             go.GetComponent<WeaponBookScript>().init(bw);
             go.transform.SetParent(contentMyWeps.transform, false);
-            verticalSpace++;
+            weaponCount++;
         }
         // 110 fixed plus 140 per shown weapon, e.g. 3 give 530. If every weapon is unique the list
         // is empty and only 110 remains.
-        int val = 110 + 140 * verticalSpace;
-        contentMyWeps.GetComponent<RectTransform>().sizeDelta = new Vector2(0, val);
+        contentMyWeps.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 110 + 140 * weaponCount);
         contentMyWeps.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         tweener.enabled = true;
     }

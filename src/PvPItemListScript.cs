@@ -114,11 +114,11 @@ public class PvPItemListScript : MonoBehaviour
 
     private int getHeightForText(string infoText)
     {
-        int extraRows = infoText.Length / 60;
+        int estRows = infoText.Length / 60;
         string[] lines = infoText.Split('\n');
-        Debug.Log("R: "+lines.Length + " ER:"+extraRows);
+        Debug.Log("R: "+lines.Length + " ER:"+estRows);
         // 90 per row, taking the larger of explicit lines and rows of 60 characters, and at least
         // 180; e.g. 250 characters on one line give 4 rows, so 360.
-        return System.Math.Max(90 * System.Math.Max(extraRows,lines.Length), 180);
+        return System.Math.Max(90 * System.Math.Max(estRows,lines.Length), 180);
     }
 }

@@ -23,10 +23,10 @@ public class SubClassListScript : MonoBehaviour {
         GameObject pref = (small ? smallPrefab : prefab);
         for (int i = 0; i < subs.Count; i++)
         {
-            HeroSubClass subs2 = subs[i];
-            GameObject gameObject = Instantiate(pref);
-            gameObject.GetComponent<HeroSubClassInfoScript>().init(subs2);
-            gameObject.transform.SetParent(content.transform, false);
+            HeroSubClass sub = subs[i];
+            GameObject heroObj = Instantiate(pref);
+            heroObj.GetComponent<HeroSubClassInfoScript>().init(sub);
+            heroObj.transform.SetParent(content.transform, false);
         }
 
         // Content height is sized from the prefab height and item count so the scroll area fits

@@ -42,14 +42,14 @@ public class TrapListScript : MonoBehaviour
         // Dropdown order is assumed: 0 all, 1 wall, 2 ceiling, 3 floor.
         int selectedValue = typeDD.value;
 
-        int v = 0;
+        int shownCount = 0;
 
         foreach (GameObject box in wallTraps)
         {
             bool shown = (selectedValue == 0 || selectedValue == 1);
             if(shown)
             {
-                ++v;
+                ++shownCount;
             }
             box.SetActive(shown);
         }
@@ -59,7 +59,7 @@ public class TrapListScript : MonoBehaviour
             bool shown = (selectedValue == 0 || selectedValue == 2);
             if (shown)
             {
-                ++v;
+                ++shownCount;
             }
             box.SetActive(shown);
         }
@@ -69,7 +69,7 @@ public class TrapListScript : MonoBehaviour
             bool shown = (selectedValue == 0 || selectedValue == 3);
             if (shown)
             {
-                ++v;
+                ++shownCount;
             }
             box.SetActive(shown);
         }
@@ -78,7 +78,7 @@ public class TrapListScript : MonoBehaviour
         // of 1290.
         int height = 430;
 
-        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, height * v);
+        content.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, height * shownCount);
         content.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f);
     }
 

@@ -179,9 +179,9 @@ public class WeaponListScript : MonoBehaviour, AutoCompleteInterface
 
     public void wepType1Changed(int index)
     {
-        List<RangedWeaponType> weapons = getTypesForName(wepCat1.options[wepCat1.value].text);
+        List<RangedWeaponType> weaponTypes = getTypesForName(wepCat1.options[wepCat1.value].text);
         string typename = wepType1.options[index].text;
-        initWepList(typename, wepList1, weapons);
+        initWepList(typename, wepList1, weaponTypes);
         wep1Changed(wepList1.value = 0);
     }
 
@@ -196,9 +196,9 @@ public class WeaponListScript : MonoBehaviour, AutoCompleteInterface
 
     public void wepType2Changed(int index)
     {
-        List<RangedWeaponType> weapons = getTypesForName(wepCat2.options[wepCat2.value].text);
+        List<RangedWeaponType> weaponTypes = getTypesForName(wepCat2.options[wepCat2.value].text);
         string typename = wepType2.options[index].text;
-        initWepList(typename, wepList2, weapons);
+        initWepList(typename, wepList2, weaponTypes);
         wep2Changed(wepList2.value = 0);
     }
 
