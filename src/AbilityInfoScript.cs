@@ -48,7 +48,7 @@ public class AbilityInfoScript : MonoBehaviour
         {
             newSize = 500;
         }
-        base.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(1050, newSize);
+        gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(1050, newSize);
         return newSize;
     }
 

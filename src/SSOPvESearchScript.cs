@@ -493,7 +493,7 @@ public class SSOPvESearchScript : MonoBehaviour
 
     public void help()
     {
-        Object.FindObjectOfType<DialogPanelScript>().showPanel("PvE Profile Search Help",
+        FindObjectOfType<DialogPanelScript>().showPanel("PvE Profile Search Help",
             "Hi, the information in this area is fetched from http://www.stormshield.one/ and requires an active internet connection to work.\n" +
             "If you have issues with a certain username please report it via the Feedback button.\n" +
             "We currently cannot find console players who have not linked their game with an EPIC account.\n" +

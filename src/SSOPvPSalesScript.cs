@@ -219,7 +219,7 @@ public class SSOPvPSalesScript : MonoBehaviour
 
     public void help()
     {
-        Object.FindObjectOfType<DialogPanelScript>().showPanel("Battle Royale Store","The information in this area is fetched from fnbr.co and stormshield.one , it requires an active internet connection to work. " +
+        FindObjectOfType<DialogPanelScript>().showPanel("Battle Royale Store","The information in this area is fetched from fnbr.co and stormshield.one , it requires an active internet connection to work. " +
             "If any of the information seems incorrect you can always double check with the sites. " +
             "If you find an error, either in the App part or both, you can report it to us via the Feedback button in the main menu and we will handle the communication with the sites.\n\n" +
             "Please note that images may be missing if the sale recently changed, try again later.\n" +
