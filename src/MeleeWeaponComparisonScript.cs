@@ -158,21 +158,21 @@ public class MeleeWeaponComparisonScript : MonoBehaviour {
         // The difference uses the rounded values so it matches the two numbers shown.
         double diff = System.Math.Round((valRound2 - valRound1), 2);
         bool colorGreen = (diff > 0);
-        TextMeshProUGUI valDmg = statRow.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
-        valDmg.SetText((colorGreen ? "+" : string.Empty) + diff + (isCrit ? "%" : string.Empty));
+        TextMeshProUGUI statText = statRow.transform.GetChild(2).GetComponent<TextMeshProUGUI>();
+        statText.SetText((colorGreen ? "+" : string.Empty) + diff + (isCrit ? "%" : string.Empty));
         statRow.transform.GetChild(3).GetComponent<TextMeshProUGUI>().SetText(valRound2 + (isCrit ? "%" : string.Empty));
 
         if (diff == 0)
         {
-            valDmg.color = Color.white;
+            statText.color = Color.white;
         }
         else if (diff < 0)
         {
-            valDmg.color = Color.red;
+            statText.color = Color.red;
         }
         else
         {
-            valDmg.color= Color.green;
+            statText.color= Color.green;
         }
     }
 

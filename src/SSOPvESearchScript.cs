@@ -338,9 +338,9 @@ public class SSOPvESearchScript : MonoBehaviour
             string ns_next = stats.next_native_storm_reset_at;
             // An empty native storm time falls back to the general storm fields, so only one storm
             // pair is ever shown.
-            bool jsonNS = ns_next.Length == 0;
+            bool noNativeStorm = ns_next.Length == 0;
             int ns_cd = 0;            
-            if (jsonNS)
+            if (noNativeStorm)
             {
                 ns_next = stats.next_storm_reset_at;
                 ns_cd = stats.storm_cooldowns;
